@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Ballons : MonoBehaviour
+{
+    public Transform[] ballons;
+    public int ballonsAmount = 0;
+    public void BallonsStart()
+    {
+        //создание воздушных шаров на старте
+        for (int i = 0; i <= ballonsAmount; i++)
+        {
+            // The int overload of Random.Range excludes its upper bound, so the last prefab is
+            // never chosen; the <= loop creates ballonsAmount + 1 balloons.
+            Instantiate(ballons[Random.Range(0, ballons.Length - 1)], transform);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty is last (2); an unset field means Yellow, not Empty.
+/// </summary>
+public enum PopcornType
+    {
+        Yellow,
+        Pink,
+        Empty
+    }

@@ -1,0 +1,10 @@
+namespace Spine
+{
+	/// <summary>
+	/// Takes no arguments; implementers read whatever state they need themselves.
+	/// </summary>
+	public interface IUpdatable
+	{
+		void Update ();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Spine
+{
+	/// <summary>
+	/// Fixed is 0, so an unset value means Fixed.
+	/// </summary>
+	public enum PositionMode
+	{
+		Fixed, Percent
+	}
+}
