@@ -43,13 +43,13 @@ public class CakeBar : Machine
             }
 
             // Outside the tutorial any layer is taken. In the tutorial only the layer expected at
-            // the current step is accepted: default cracker at 1, green jelly at 2, 6 and 17,
+            // the current step is accepted: waffle cracker at 1, green jelly at 2, 6 and 17,
             // chocolate cracker at 3, 16 and 18; other taps do nothing.
             if (!TutorialManager.tutorialMode)
             {
                 TakeLayerFromStack(obj, reporter);
             }
-            else if ((TutorialManager.CurrentStep == 1 && obj.layerType == CakeLayerType.Cracker && obj.GetComponent<Cracker>().Type == CrackerType.Default) ||
+            else if ((TutorialManager.CurrentStep == 1 && obj.layerType == CakeLayerType.Cracker && obj.GetComponent<Cracker>().Type == CrackerType.Waffle) ||
                 ((TutorialManager.CurrentStep == 2 || TutorialManager.CurrentStep == 6 || TutorialManager.CurrentStep == 17) && obj.layerType == CakeLayerType.Jelly && obj.GetComponent<Jelly>().Type == JellyType.Green) ||
                 ((TutorialManager.CurrentStep == 3 || TutorialManager.CurrentStep == 16 || TutorialManager.CurrentStep == 18) && obj.layerType == CakeLayerType.Cracker && obj.GetComponent<Cracker>().Type == CrackerType.Chocolate))
             {

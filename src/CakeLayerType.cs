@@ -3,6 +3,6 @@
 /// </summary>
 public enum CakeLayerType
     {
-        Сracker,
+        Cracker,
         Jelly
     }

@@ -161,7 +161,7 @@ public class OrderConstructor : MonoBehaviour
 		var foodPrice = 0;
 		switch (food) {
 			case FoodType.Cake:
-				CreamType cream = CreamType.Jam;
+				CreamType cream = CreamType.None;
 				CreamLayer creamPre = null;
 				bool isCreamed = false;
 				// With no available creams, the cake stays plain and the cream flag is not

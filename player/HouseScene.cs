@@ -1,0 +1,102 @@
+// Scene `HouseScene`: the house with one child per upgrade of upgrades.xml, three build buttons, the builder's dialogue,
+// money and mood, the build particles and the balloons that fly when the house is complete.
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class HouseScene
+    {
+        public static void Build()
+        {
+            var controller = Kit.Add<HouseController>(Kit.Obj("HouseController"));
+
+            var house = Kit.Add<House>(Kit.Obj("House"));
+            Kit.Add<SpriteRenderer>(house.gameObject).sprite = Kit.Sprite("house_old");
+            var upgrades = new System.Xml.XmlDocument();
+            upgrades.LoadXml(Resources.Load<TextAsset>("upgrades").text);
+            foreach (System.Xml.XmlNode node in upgrades.SelectSingleNode("upgrades").ChildNodes)
+            {
+                var part = Kit.Obj(node.Name, house.transform);
+                Kit.Add<SpriteRenderer>(part, ("sprite", Kit.Sprite("house_" + node.Name.ToLowerInvariant())), ("color", new Color(1, 1, 1, 0)));
+                Kit.Add<AnimationTypes>(part);
+            }
+
+            var particles = Kit.Add<ParticleSystem>(Kit.Obj("BuildParticles"));
+
+            var canvas = Kit.Ui("Canvas");
+            Kit.Add<Canvas>(canvas);
+            var moneyText = Kit.Text("MoneyText", canvas.transform);
+            var moodBar = Kit.Ui("MoodBar", canvas.transform);
+            var moodFill = Kit.Image("MoodFill", moodBar.transform, "mood_bar_fill");
+            var moodProgressBar = Kit.Add<UIProgressBarSimple>(moodBar, ("_targetImage", moodFill));
+            var moodText = Kit.Text("MoodText", canvas.transform);
+
+            var panel = Kit.Ui("BuildButtons", canvas.transform);
+            var buttons = new List<GameObject>();
+            for (int i = 0; i < 3; i++)
+            {
+                int index = i;
+                var button = Kit.Button("BuildButton" + (i + 1), panel.transform, () => controller.ClickBuildButton(index), "button_build");
+                Kit.Add<AnimationTypes>(button.gameObject);
+                Kit.Add<AnimationTypes>(Kit.Text("Label", button.transform).gameObject);
+                Kit.Add<ParticleSystem>(Kit.Obj("Sparkles", button.transform));
+                buttons.Add(button.gameObject);
+            }
+            var exitButton = Kit.Button("ExitButton", canvas.transform, controller.ClickExit, "button_back");
+
+            var dialogue = Kit.Ui("Dialogue", canvas.transform);
+            var display = Kit.Add<DialogueDisplay>(dialogue,
+                ("characterLeft", Character("Worker", dialogue.transform)),
+                ("characterRight", Character("Girl", dialogue.transform)),
+                ("characterTalking", CharacterType.Left),
+                ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, isTalking = true, phrase = "build/worker_something_else" }),
+                ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, isTalking = false, phrase = "" }));
+
+            var balloons = Kit.Ui("Balloons", canvas.transform);
+            var prefabs = new List<Transform>();
+            foreach (var colour in new[] { "Red", "Blue", "Yellow" })
+            {
+                var prefab = EngineHost.Prefab("Balloon" + colour);
+                Kit.Add<Image>(prefab).sprite = Kit.Sprite("balloon_" + colour.ToLowerInvariant());
+                Kit.Add<BalloonFly>(prefab);
+                prefabs.Add(prefab.transform);
+            }
+
+            var gradient = new Gradient();
+            gradient.colorKeys = new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1f) };
+
+            Kit.Add<HouseController>(controller.gameObject,
+                ("dialog", display),
+                ("buildReqCur", new List<string>()),
+                ("houseUps", new bool[0]),
+                ("avalibleUpgrades", new List<string>()),
+                ("allButtons", buttons),
+                ("buildButtons", buttons.ToArray()),
+                ("house", house),
+                ("moneyText", moneyText),
+                ("ballons", Kit.Add<Ballons>(balloons, ("ballons", prefabs.ToArray()), ("ballonsAmount", 4))),
+                ("particleSystem", particles),
+                ("exitButton", exitButton),
+                ("moodProgressBar", moodProgressBar),
+                ("moodText", moodText),
+                ("gradient", gradient));
+        }
+
+        /// <summary>A dialogue character: pose image and a speech cloud with the phrase.</summary>
+        static DialogueCharacter Character(string name, Transform parent)
+        {
+            var character = Kit.Ui(name, parent);
+            var model = Kit.Image(name + "Model", character.transform);
+            var cloud = Kit.Image(name + "Cloud", character.transform, "speech_cloud");
+            var phrase = Kit.Text(name + "Phrase", cloud.transform);
+            var prefix = name.ToLowerInvariant() + "_";
+            return Kit.Add<DialogueCharacter>(character,
+                ("phrase", phrase), ("model", model), ("textCloud", cloud.gameObject),
+                ("poseHello", Kit.Sprite(prefix + "hello")), ("poseLook", Kit.Sprite(prefix + "look")),
+                ("poseMiss", Kit.Sprite(prefix + "miss")), ("poseStand", Kit.Sprite(prefix + "stand")));
+        }
+    }
+}

@@ -1,0 +1,116 @@
+// Helpers that build scene objects in code the way the engine would load them from scene files.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Kit
+    {
+        static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+
+        /// <summary>A named blank sprite, one per name.</summary>
+        public static Sprite Sprite(string name)
+        {
+            if (!sprites.TryGetValue(name, out var sprite))
+                sprites[name] = sprite = new Sprite(name);
+            return sprite;
+        }
+
+        public static GameObject Obj(string name, Transform parent = null, string tag = null, bool active = true)
+        {
+            var go = new GameObject(name);
+            return Place(go, parent, tag, active);
+        }
+
+        /// <summary>A UI object: its transform is a RectTransform.</summary>
+        public static GameObject Ui(string name, Transform parent = null, string tag = null, bool active = true)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            return Place(go, parent, tag, active);
+        }
+
+        static GameObject Place(GameObject go, Transform parent, string tag, bool active)
+        {
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            if (tag != null)
+                go.tag = tag;
+            if (!active)
+                go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>Adds a component and sets its fields (public or private, by name).</summary>
+        public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+        {
+            var component = go.GetComponent<T>() ?? go.AddComponent<T>();
+            foreach (var (field, value) in fields)
+                Set(component, field, value);
+            return component;
+        }
+
+        /// <summary>Sets a field or property by name, searching base classes, whatever its access.</summary>
+        public static void Set(object target, string name, object value)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                var field = type.GetField(name, flags);
+                if (field != null)
+                {
+                    field.SetValue(target, value);
+                    return;
+                }
+                var property = type.GetProperty(name, flags);
+                if (property != null && property.CanWrite)
+                {
+                    property.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        public static Image Image(string name, Transform parent, string sprite = null, bool active = true)
+        {
+            var image = Add<Image>(Ui(name, parent, null, active));
+            if (sprite != null)
+                image.sprite = Sprite(sprite);
+            return image;
+        }
+
+        public static TextMeshProUGUI Text(string name, Transform parent, string text = "", bool active = true)
+        {
+            var label = Add<TextMeshProUGUI>(Ui(name, parent, null, active));
+            label.text = text;
+            return label;
+        }
+
+        /// <summary>A text whose content comes from a text node of the game's language files.</summary>
+        public static TextMeshProUGUI Label(string name, Transform parent, string node)
+        {
+            var label = Text(name, parent);
+            Add<TextNode>(label.gameObject, ("node", node));
+            return label;
+        }
+
+        public static Button Button(string name, Transform parent, UnityAction onClick, string sprite = null)
+        {
+            var image = Image(name, parent, sprite ?? name);
+            var button = Add<Button>(image.gameObject);
+            if (onClick != null)
+                button.onClick.AddListener(onClick);
+            return button;
+        }
+
+        public static List<T> List<T>(params T[] items)
+        {
+            return new List<T>(items);
+        }
+    }
+}

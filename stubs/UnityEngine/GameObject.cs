@@ -1,0 +1,114 @@
+// Stand-in for the Unity engine's GameObject (UnityEngine); only the members the game calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal enum Owner { Scene, Kept, Asset }
+        [NonSerialized] internal Owner m_Owner;
+        [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
+        [NonSerialized] internal bool m_ActiveSelf = true;
+        [NonSerialized] internal Transform m_Transform;
+        [NonSerialized] string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, Owner.Scene) { }
+        public GameObject(string name, params Type[] components) : this(name, Owner.Scene)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, Owner owner)
+        {
+            this.name = name;
+            m_Owner = owner;
+            m_Transform = new Transform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            EngineHost.Register(this);
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
+        public int layer { get; set; }
+        public bool CompareTag(string t) => m_Tag == t;
+        public bool activeSelf => m_ActiveSelf;
+        public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
+        public Scene scene => m_Owner == Owner.Scene ? SceneManager.GetActiveScene() : default;
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value || m_Destroyed) return;
+            bool was = activeInHierarchy;
+            if (!value && was) EngineHost.Deactivate(this);
+            m_ActiveSelf = value;
+            if (value && activeInHierarchy) EngineHost.Activate(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform)) return m_Transform;
+            if (type == typeof(RectTransform))
+            {
+                if (m_Transform is RectTransform r) return r;
+                var rt = new RectTransform();
+                m_Transform.ReplaceWith(rt);
+                m_Components[0] = rt;
+                m_Transform = rt;
+                return rt;
+            }
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            EngineHost.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => Live().FirstOrDefault(type.IsInstanceOfType);
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() => Live().OfType<T>().ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live().OfType<T>()); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(this, includeInactive, results); }
+        static void Collect<T>(GameObject go, bool inactive, List<T> list)
+        {
+            if (!inactive && !go.activeInHierarchy) return;
+            list.AddRange(go.Live().OfType<T>());
+            foreach (var ch in go.m_Transform.m_Children.ToArray()) Collect(ch.m_GameObject, inactive, list);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = m_Transform; t != null; t = t.m_Parent)
+                if (t.m_GameObject.activeInHierarchy) { var c = t.m_GameObject.GetComponent<T>(); if (c != null) return c; }
+            return default;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = m_Transform; t != null; t = t.m_Parent)
+                if (includeInactive || t.m_GameObject.activeInHierarchy) list.AddRange(t.m_GameObject.Live().OfType<T>());
+            return list.ToArray();
+        }
+        internal IEnumerable<Component> Live() => m_Components.Where(c => !c.m_Destroyed).ToArray();
+
+        public void SendMessage(string methodName) => EngineHost.SendMessage(this, methodName);
+
+        public static GameObject Find(string name) => EngineHost.ActiveObjects().FirstOrDefault(g => g.name == name);
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => EngineHost.ActiveObjects().FirstOrDefault(g => g.m_Tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.ActiveObjects().Where(g => g.m_Tag == tag).ToArray();
+    }
+}
