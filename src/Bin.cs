@@ -80,6 +80,7 @@ public class Bin : DropZone
                 // reused mid-animation.
                 TapController.SetSelectedItem(null);
                 OnItemThrownOut?.Invoke(price);
+                ThrowMoneyText(price);
             }
 
             ShowDropZone(false);

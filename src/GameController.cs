@@ -291,7 +291,7 @@ public class GameController : MonoBehaviour
         money += price;
         tip += tips;
 
-        moneyText.text = string.Format(MONEY_FMT, money + tip);
+        moneyText.text = string.Format(MONEY_FMT, Mathf.Clamp(money + tip - moneyThrown, 0, int.MaxValue));
         CheckLevelComplete();
     }
 
@@ -474,13 +474,15 @@ public class GameController : MonoBehaviour
     private void SubscribeEvents()
     {
         Cloud.OnOrderComplete += CustomerZone_OnOrderComplete;
+        Bin.OnItemThrownOut += Bin_OnItemThrownOut;
         CustomerZone.OnCustomerLeft += CustomerZone_OnCustomerLeft;
         UnityAds.CompleteLevel += UnityAds_CompleteLevel;
     }
 
     private void UnsubscribeEvents()
     {
-        CustomerZone.OnOrderComplete -= CustomerZone_OnOrderComplete;
+        Cloud.OnOrderComplete -= CustomerZone_OnOrderComplete;
+        Bin.OnItemThrownOut -= Bin_OnItemThrownOut;
         CustomerZone.OnCustomerLeft -= CustomerZone_OnCustomerLeft;
         UnityAds.CompleteLevel -= UnityAds_CompleteLevel;
     }

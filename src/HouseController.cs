@@ -584,6 +584,9 @@ public class HouseController : MonoBehaviour
 
     public void ClickExit()
     {
+        // Saves flags and the cheapest remaining price when leaving.
+        GlobalGameController.instance
+                            .UpdateData(0, 0, houseUps, MinCostUpgrade());
         GlobalGameController.MainMenu();
     }
 
@@ -636,10 +639,7 @@ public class HouseController : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Saves flags and the cheapest remaining price when leaving, then unsubscribes from the
-        // static event so this destroyed object isn't called.
-        GlobalGameController.instance
-                            .UpdateData(0, 0, houseUps, MinCostUpgrade());
+        // Unsubscribes from the static event so this destroyed object isn't called.
         DialogueDisplay.OnDialogueComplete -= 
           DialogueDisplay_OnDialogueComplete;
     }

@@ -92,7 +92,7 @@ namespace UnityEngine
                     Coroutine.Wait.Fixed => co.m_Wait == kind && co.m_Frame < Time.frameCount,
                     Coroutine.Wait.EndOfFrame => co.m_Wait == kind && co.m_Frame < EngineHost.s_EndOfFrameCount,
                     _ => co.m_Frame < Time.frameCount && (co.m_Wait == Coroutine.Wait.Frame
-                        || co.m_Wait == Coroutine.Wait.Seconds && Time.time >= co.m_Until
+                        || co.m_Wait == Coroutine.Wait.Seconds && Time.time >= co.m_Until - 1e-4f
                         || co.m_Wait == Coroutine.Wait.Async && co.m_Async.isDone),
                 };
                 if (go) Step(co);

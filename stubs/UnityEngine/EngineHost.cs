@@ -19,7 +19,7 @@ namespace UnityEngine
         static bool s_Building = true, s_Loaded;
         static int s_PendingScene = -1;
         static AsyncOperation s_PendingOp;
-        static float s_FixedAccum;
+        static double s_FixedAccum, s_Time;
         internal static int s_EndOfFrameCount;
         internal static Scene s_ActiveScene;
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_NextKeys = new HashSet<KeyCode>();
@@ -85,14 +85,14 @@ namespace UnityEngine
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
             return s_Methods[(type, name)] = m;
         }
-        internal static bool Call(Component c, string name, params object[] args)
+        internal static bool Call(object c, string name, params object[] args)
         {
             var m = Find(c.GetType(), name, args.Length);
             if (m == null) return false;
             try
             {
                 var r = m.Invoke(c, args);
-                if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb && mb.isActiveAndEnabled) mb.StartCoroutine(e);
+                if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return true;
@@ -187,7 +187,8 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = 0.02f;
             Time.deltaTime = 0.02f * Time.timeScale;
-            Time.time += Time.deltaTime;
+            s_Time += Time.deltaTime;
+            Time.time = (float)s_Time;
             s_Keys.Clear(); s_Keys.UnionWith(s_NextKeys); s_NextKeys.Clear();
             s_Taps.Clear(); s_Taps.AddRange(s_NextTaps); s_NextTaps.Clear();
             s_AnyKey = s_NextAnyKey; s_NextAnyKey = false;
@@ -216,7 +217,8 @@ namespace UnityEngine
             Coroutines.Resume(Coroutine.Wait.EndOfFrame);
 
             foreach (var d in s_Destroy.ToArray())
-                if (Time.time >= d.due - 1e-6f) { s_Destroy.Remove(d); DestroyNow(d.obj); }
+                if (Time.time >= d.due - 1e-4f) { s_Destroy.Remove(d); DestroyNow(d.obj); }
+            s_Keys.Clear(); s_Taps.Clear(); s_AnyKey = false;
         }
 
         static void Run(string message)
@@ -233,7 +235,7 @@ namespace UnityEngine
             var col = target.GetComponent<Collider2D>();
             if (col != null && !col.enabled) return;
             foreach (var h in target.GetComponents<IPointerClickHandler>())
-                if (target.activeInHierarchy) h.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPress = target });
+                if (target.activeInHierarchy) h.OnPointerClick(new PointerEventData());
         }
 
         static void LoadPendingScene()
@@ -256,9 +258,11 @@ namespace UnityEngine
             if (!s_Loaded)
             {
                 s_Loaded = true;
-                foreach (var m in AppDomain.CurrentDomain.GetAssemblies().SelectMany(SafeTypes)
+                var self = typeof(EngineHost).Assembly.GetName().Name;
+                foreach (var m in AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == self)).SelectMany(SafeTypes)
                     .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.AfterSceneLoad))
+                    .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.AfterSceneLoad).ToList())
                 {
                     try { m.Invoke(null, null); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 }

@@ -64,6 +64,7 @@ namespace UnityEngine
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            Serialization.FillNulls(c);
             m_Components.Add(c);
             EngineHost.ComponentAdded(c);
             return c;

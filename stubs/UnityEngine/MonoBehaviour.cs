@@ -29,7 +29,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.name = "";
+            Serialization.FillNulls(so);
             return so;
         }
     }

@@ -82,7 +82,7 @@ namespace UnityEngine
             else EngineHost.MoveToRootEnd(go);
             if (worldPositionStays) { position = wp; rotation = wr; }
             bool isActive = go.activeInHierarchy;
-            if (wasActive && !isActive) EngineHost.Deactivate(go, true);
+            if (wasActive && !isActive) EngineHost.Deactivate(go);
             else if (!wasActive && isActive) EngineHost.Activate(go);
         }
 

@@ -1,0 +1,37 @@
+// Scene `Loader`: the first scene; its Loader creates the persistent managers from their prefabs, and the loading bar
+// shows the short fake progress before the intro or the main menu.
+using UnityEngine;
+
+namespace Player
+{
+    public static class LoaderScene
+    {
+        public static void Build()
+        {
+            var ggc = EngineHost.Prefab("GlobalGameController");
+            Kit.Add<GlobalGameController>(ggc);
+            Kit.Add<FirebaseNotificationController>(ggc);
+            Kit.Add<FacebookTool>(ggc);
+            Kit.Add<IAPManager>(ggc);
+            var sound = EngineHost.Prefab("SoundManager");
+            Kit.Add<SoundManager>(sound);
+            var cheats = EngineHost.Prefab("CheatsManager");
+            Kit.Add<CheatsManager>(cheats);
+            var ads = EngineHost.Prefab("UnityAds");
+            Kit.Add<UnityAds>(ads, ("placementId", "video"));
+
+            Kit.Add<Loader>(Kit.Obj("Loader"),
+                ("globalGameController", ggc), ("soundManager", sound), ("cheatsManager", cheats), ("unityAds", ads),
+                ("debug", false));
+
+            var canvas = Kit.Ui("Canvas");
+            Kit.Add<Canvas>(canvas);
+            Kit.Image("Splash", canvas.transform, "splash");
+            var bar = Kit.Image("LoadingBar", canvas.transform, "loading_bar_back");
+            bar.gameObject.tag = "LoadingBar";
+            var fill = Kit.Image("LoadingFill", bar.transform, "loading_bar_fill");
+            fill.fillAmount = 0f;
+            Kit.Add<LoadingBar>(bar.gameObject, ("_fill", fill), ("_fakeDuration", 1f));
+        }
+    }
+}

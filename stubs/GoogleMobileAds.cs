@@ -1,0 +1,48 @@
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api); only the members the game calls. No ad network:
+// an interstitial is loaded as soon as it is asked for, and closes as soon as it is shown.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        internal static bool initialized;
+        public static void Initialize(string appId) { initialized = true; }
+    }
+
+    public class AdRequest
+    {
+        AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class InterstitialAd
+    {
+        readonly string adUnitId;
+        bool loaded;
+
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request) { loaded = MobileAds.initialized; }
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Debug.Log("Interstitial ad '" + adUnitId + "' shown");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs { }
+    public class CustomNativeEventArgs : EventArgs { }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the Unity engine's Application, Debug, Random and SystemLanguage (UnityEngine); only the members the game calls.
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public static class Application
+    {
+        static readonly string[] s_Codes =
+        {
+            "af", "ar", "eu", "be", "bg", "ca", "zh", "cs", "da", "nl", "en", "et", "fo", "fi", "fr", "de", "el", "he", "hu", "is",
+            "id", "it", "ja", "ko", "lv", "lt", "no", "pl", "pt", "ro", "ru", "sh", "sk", "sl", "es", "sv", "th", "tr", "uk", "vi",
+        };
+        static string s_DataPath;
+
+        public static string version { get; set; } = "1.0";
+        public static bool isPlaying => true;
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                var c = CultureInfo.CurrentUICulture;
+                if (c.Name == "zh-CN" || c.Name == "zh-SG" || c.Name.StartsWith("zh-Hans")) return SystemLanguage.ChineseSimplified;
+                if (c.Name.StartsWith("zh-")) return SystemLanguage.ChineseTraditional;
+                string code = c.TwoLetterISOLanguageName == "nb" || c.TwoLetterISOLanguageName == "nn" ? "no"
+                    : c.TwoLetterISOLanguageName == "sr" || c.TwoLetterISOLanguageName == "hr" || c.TwoLetterISOLanguageName == "bs" ? "sh"
+                    : c.TwoLetterISOLanguageName;
+                int i = Array.IndexOf(s_Codes, code);
+                return i < 0 ? SystemLanguage.Unknown : (SystemLanguage)i;
+            }
+        }
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (s_DataPath != null) return s_DataPath;
+                var env = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+                var path = !string.IsNullOrEmpty(env) ? env
+                    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CafeGame");
+                Directory.CreateDirectory(path);
+                return s_DataPath = path;
+            }
+        }
+        public static void Quit() => EngineHost.QuitRequested = true;
+        public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("WARNING: " + message);
+        public static void LogError(object message) => Console.WriteLine("ERROR: " + message);
+        public static void LogException(Exception exception) => LogError(exception);
+        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
+        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+    }
+
+    public static class Random
+    {
+        static System.Random s_Rng = Create();
+        static System.Random Create()
+        {
+            var seed = Environment.GetEnvironmentVariable("RANDOM_SEED");
+            return int.TryParse(seed, out var s) ? new System.Random(s) : new System.Random();
+        }
+        public static int Range(int minInclusive, int maxExclusive)
+            => minInclusive == maxExclusive ? minInclusive
+             : minInclusive < maxExclusive ? s_Rng.Next(minInclusive, maxExclusive) : s_Rng.Next(maxExclusive + 1, minInclusive + 1);
+        public static float Range(float minInclusive, float maxInclusive)
+            => minInclusive + (maxInclusive - minInclusive) * (float)(s_Rng.Next(0x1000001) / (double)0x1000000);
+    }
+
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+
+    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+        public RuntimeInitializeLoadType loadType { get; }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType = RuntimeInitializeLoadType.AfterSceneLoad) { this.loadType = loadType; }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): kept in a file under Application.persistentDataPath.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> s_Values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (s_Values != null) return s_Values;
+                s_Values = File.Exists(FilePath)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) : null;
+                return s_Values ??= new Dictionary<string, object>();
+            }
+        }
+        static void Set(string key, object value) { Values[key] = value; Save(); }
+
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static int GetInt(string key, int defaultValue = 0) =>
+            Values.TryGetValue(key, out var v) && v is long l ? (int)l : v is int i ? i : defaultValue;
+        public static void SetString(string key, string value) => Set(key, value);
+        public static string GetString(string key, string defaultValue = "") =>
+            Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
+    }
+}
