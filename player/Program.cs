@@ -107,6 +107,9 @@ namespace Player
                     parts.Add("[" + sprite.name + "]");
                 if (image && image.enabled && image.fillAmount < 1f)
                     parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                var graphic = go.GetComponent<Graphic>();
+                if ((graphic && graphic.enabled && graphic.color.a <= 0f) || (renderer && renderer.enabled && renderer.color.a <= 0f))
+                    parts.Add("(transparent)");
                 var button = go.GetComponent<Button>();
                 if (button)
                     parts.Add(button.interactable ? "(button)" : "(button, locked)");

@@ -48,6 +48,7 @@ public class MoodController : MonoBehaviour
     public void Init(float minTime, float maxTime, float characterMood)
     {
         mood = MoodType.Excellent;
+        moodPercent = 1f;
         // characterMood interpolates the patience. For example, with a minimum of 20, a maximum of
         // 40 and a mood of 0.5, totalMoodTime is 30.
         totalMoodTime = minTime + (maxTime - minTime) * characterMood;

@@ -22,7 +22,7 @@ public class HouseTests
 
         Assert.StartsWith("scene HouseScene", shows[0]);
         Assert.Equal("I'm the builder. Choose what to build first.", Text(shows[0], "WorkerPhrase"));
-        Assert.Contains("BuildButton1 [button_build] (button, locked)", shows[0]);
+        Assert.Contains("BuildButton1 [button_build] (transparent) (button, locked)", shows[0]);
         Assert.Equal("Here is what I can build. Pick one!", Text(shows[1], "WorkerPhrase"));
         Assert.Equal(new[] { "Put up a fence $250", "Plant a garden $400", "Mend the walls $600" }, Offers(shows[1]));
         Assert.Contains("BuildButton3 [button_build] (button)", shows[1]);

@@ -5,13 +5,22 @@ using UnityEngine;
 using Xunit;
 
 [Collection("InProcess")]
-public class ProfileTests
+public class ProfileTests : IDisposable
 {
     public ProfileTests()
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "cafe-profile-" + Guid.NewGuid().ToString("N")));
+        // The engine reads the folder once per process; each test starts with no profiles in it.
+        if (Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") == null)
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "cafe-profile-" + Guid.NewGuid().ToString("N")));
         Application.version = "1.0";
+        AnalyticsManager.Init();
+        UserProfileManager.ClearProfilesFolder();
         UserProfileManager.Init();
+    }
+
+    public void Dispose()
+    {
+        UserProfileManager.ClearProfilesFolder();
     }
 
     [Fact]

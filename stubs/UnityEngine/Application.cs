@@ -20,7 +20,6 @@ namespace UnityEngine
             "af", "ar", "eu", "be", "bg", "ca", "zh", "cs", "da", "nl", "en", "et", "fo", "fi", "fr", "de", "el", "he", "hu", "is",
             "id", "it", "ja", "ko", "lv", "lt", "no", "pl", "pt", "ro", "ru", "sh", "sk", "sl", "es", "sv", "th", "tr", "uk", "vi",
         };
-        static string s_DataPath;
 
         public static string version { get; set; } = "1.0";
         public static bool isPlaying => true;
@@ -42,12 +41,11 @@ namespace UnityEngine
         {
             get
             {
-                if (s_DataPath != null) return s_DataPath;
                 var env = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
                 var path = !string.IsNullOrEmpty(env) ? env
                     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CafeGame");
                 Directory.CreateDirectory(path);
-                return s_DataPath = path;
+                return path;
             }
         }
         public static void Quit() => EngineHost.QuitRequested = true;
@@ -59,7 +57,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("WARNING: " + message);
         public static void LogError(object message) => Console.WriteLine("ERROR: " + message);
-        public static void LogException(Exception exception) => LogError(exception);
+        internal static void LogException(Exception exception) => LogError(exception);
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
     }

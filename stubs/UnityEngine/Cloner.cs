@@ -38,7 +38,7 @@ namespace UnityEngine
             if (e != null) return !element && (!t.IsArray || t.GetArrayRank() == 1) && IsSerializable(e, true);
             if (typeof(Delegate).IsAssignableFrom(t) || typeof(IDictionary).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract
                 || t.IsGenericTypeDefinition || t == typeof(object)) return false;
-            return t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
         }
 
         internal static object New(Type t)
@@ -66,8 +66,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool setPose = false,
-            Vector3 position = default, Quaternion rotation = default)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -89,18 +88,16 @@ namespace UnityEngine
             {
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
-                if (worldStays) t.position = srcGo.m_Transform.position;
             }
             else t.position = srcGo.m_Transform.position;
             EngineHost.SetOwner(root, parent != null ? parent.m_GameObject.m_Owner : GameObject.Owner.Scene);
-            if (setPose) { t.position = position; t.rotation = rotation; }
             EngineHost.Activate(root);
             return (Object)map[original];
         }
 
         static GameObject Build(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, GameObject.Owner.Asset) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, GameObject.Owner.Asset) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag };
             map[src] = go;
             if (src.m_Transform is RectTransform) go.AddComponent(typeof(RectTransform));
             map[src.m_Transform] = go.m_Transform;

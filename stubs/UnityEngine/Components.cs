@@ -57,14 +57,14 @@ namespace UnityEngine
         public void Stop() { m_Playing = false; m_Paused = false; }
         public void Pause() => m_Paused = true;
         public void UnPause() => m_Paused = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        // A one-shot neither sets the clip nor keeps a blank clip playing.
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class ParticleSystem : Component
     {
         const float Duration = 1f;
         [NonSerialized] float m_StopAt = float.NegativeInfinity;
-        [NonSerialized] int m_Emitted;
         public bool isStopped => Time.time >= m_StopAt;
         public void Play(bool withChildren = true)
         {
@@ -76,7 +76,8 @@ namespace UnityEngine
             m_StopAt = float.NegativeInfinity;
             if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Stop(false);
         }
-        public void Emit(int count) { m_Emitted += count; if (isStopped) m_StopAt = Time.time + Duration; }
+        // Particles are not simulated: emitting a burst changes nothing the game reads.
+        public void Emit(int count) { }
     }
 
     public sealed class Animator : Behaviour
@@ -100,9 +101,8 @@ namespace UnityEngine
 
         void Set(string name, int value)
         {
-            bool changed = !m_Params.TryGetValue(name, out var old) || old != value;
+            if (GetInteger(name) == value) return;
             m_Params[name] = value;
-            if (!changed) return;
             m_Pending.RemoveAll(p => p.ev.parameter == name);
             foreach (var e in m_ClipEvents)
                 if (e.parameter == name && e.value == value) m_Pending.Add((e, e.delay));
@@ -115,7 +115,7 @@ namespace UnityEngine
             foreach (var a in s_Live.ToArray())
             {
                 if (a == null) { s_Live.Remove(a); continue; }
-                if (!a.isActiveAndEnabled) continue;
+                if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
                 for (int i = 0; i < a.m_Pending.Count; i++)
                 {
                     var (ev, left) = a.m_Pending[i];
@@ -124,7 +124,7 @@ namespace UnityEngine
                 }
                 var due = a.m_Pending.FindAll(p => p.left <= 1e-6f);
                 a.m_Pending.RemoveAll(p => p.left <= 1e-6f);
-                foreach (var p in due) if (a != null && a.gameObject.activeInHierarchy) a.SendMessage(p.ev.message);
+                foreach (var p in due) if (a != null && a.gameObject.activeInHierarchy) EngineHost.SendMessage(a.gameObject, p.ev.message);
                 if (a.m_Pending.Count == 0) s_Live.Remove(a);
             }
         }

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<(string name, Action build)> s_Scenes = new List<(string, Action)>();
         static readonly List<(Object obj, float due)> s_Destroy = new List<(Object, float)>();
         internal static readonly List<AsyncOperation> s_Async = new List<AsyncOperation>();
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool s_Building = true, s_Loaded;
         static int s_PendingScene = -1;
         static AsyncOperation s_PendingOp;
@@ -79,11 +79,11 @@ namespace UnityEngine
         // ---- messages ----
         static MethodInfo Find(Type type, string name, int args)
         {
-            if (s_Methods.TryGetValue((type, name), out var m)) return m;
+            if (s_Methods.TryGetValue((type, name, args), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
-            return s_Methods[(type, name)] = m;
+            return s_Methods[(type, name, args)] = m;
         }
         internal static bool Call(object c, string name, params object[] args)
         {
@@ -162,14 +162,15 @@ namespace UnityEngine
                         Disable(mb); Coroutines.StopAll(mb);
                         if (mb.m_Awoken) Call(mb, "OnDestroy");
                     }
-                    c.m_Destroyed = true;
                     c.m_GameObject.m_Components.Remove(c);
+                    c.m_Destroyed = true;
                     break;
                 default: obj.m_Destroyed = true; break;
             }
         }
         static void DestroyTree(GameObject go)
         {
+            s_All.Remove(go);
             foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray())
             {
                 Coroutines.StopAll(mb);
@@ -178,14 +179,12 @@ namespace UnityEngine
             foreach (var ch in go.m_Transform.m_Children.ToArray()) DestroyTree(ch.m_GameObject);
             foreach (var c in go.m_Components) c.m_Destroyed = true;
             go.m_Destroyed = true;
-            s_All.Remove(go);
         }
 
         // ---- frame loop ----
         public static void Frame()
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = 0.02f;
             Time.deltaTime = 0.02f * Time.timeScale;
             s_Time += Time.deltaTime;
             Time.time = (float)s_Time;
@@ -205,7 +204,7 @@ namespace UnityEngine
                 Coroutines.Resume(Coroutine.Wait.Fixed);
             }
 
-            foreach (var t in s_Taps) DeliverTap(t);
+            foreach (var t in s_Taps) try { DeliverTap(t); } catch (Exception e) { Debug.LogException(e); }
             Run("Update");
             Coroutines.Resume(Coroutine.Wait.Frame);
 
@@ -231,11 +230,11 @@ namespace UnityEngine
         {
             if (target == null || !target.activeInHierarchy) return;
             var button = target.GetComponent<Button>();
-            if (button != null) { if (button.interactable) button.onClick.Invoke(); return; }
+            if (button != null && button.enabled) { if (button.interactable) button.onClick.Invoke(); return; }
             var col = target.GetComponent<Collider2D>();
             if (col != null && !col.enabled) return;
             foreach (var h in target.GetComponents<IPointerClickHandler>())
-                if (target.activeInHierarchy) h.OnPointerClick(new PointerEventData());
+                if (target.activeInHierarchy && (!(h is Behaviour b) || b.enabled)) h.OnPointerClick(new PointerEventData());
         }
 
         static void LoadPendingScene()
@@ -277,10 +276,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -15,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] internal Transform m_Transform;
         [NonSerialized] string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Owner.Scene) { }
         public GameObject(string name, params Type[] components) : this(name, Owner.Scene)
         {
@@ -34,18 +32,15 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-        public int layer { get; set; }
-        public bool CompareTag(string t) => m_Tag == t;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
-        public Scene scene => m_Owner == Owner.Scene ? SceneManager.GetActiveScene() : default;
 
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
             bool was = activeInHierarchy;
-            if (!value && was) EngineHost.Deactivate(this);
             m_ActiveSelf = value;
+            if (!value && was) EngineHost.Deactivate(this);
             if (value && activeInHierarchy) EngineHost.Activate(this);
         }
 
@@ -72,9 +67,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => Live().FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => Live().OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live().OfType<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -96,16 +89,8 @@ namespace UnityEngine
                 if (t.m_GameObject.activeInHierarchy) { var c = t.m_GameObject.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) list.AddRange(t.m_GameObject.Live().OfType<T>());
-            return list.ToArray();
-        }
         internal IEnumerable<Component> Live() => m_Components.Where(c => !c.m_Destroyed).ToArray();
 
-        public void SendMessage(string methodName) => EngineHost.SendMessage(this, methodName);
 
         public static GameObject Find(string name) => EngineHost.ActiveObjects().FirstOrDefault(g => g.name == name);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's input (UnityEngine.Input, KeyCode); set by EngineHost.Press/Tap for one frame.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {

@@ -26,6 +26,7 @@ namespace UnityEngine
             {
                 var c = base.CreateContract(objectType);
                 if (typeof(Object).IsAssignableFrom(objectType)) c.Converter = new ObjectConverter();
+                else if (c is JsonObjectContract oc && !objectType.IsValueType) oc.DefaultCreator = () => Serialization.New(objectType);
                 return c;
             }
         }

@@ -4,11 +4,7 @@ using System;
 namespace UnityEngine
 {
     public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute
@@ -25,10 +21,10 @@ namespace UnityEngine.Rendering
 
 namespace Unity.Profiling
 {
-    public readonly struct ProfilerMarker { public ProfilerMarker(string name) { } }
+    public readonly struct ProfilerMarker { }
 }
 
 namespace UnityEditor
 {
-    public static class EditorApplication { public static bool isPlaying { get => true; set { if (!value) UnityEngine.Application.Quit(); } } }
+    public static class EditorApplication { }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Routine == routine);
         public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

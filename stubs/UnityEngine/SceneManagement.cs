@@ -36,7 +36,6 @@ namespace UnityEngine
         bool m_Started;
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
         internal AsyncOperation() => EngineHost.s_Async.Add(this);
@@ -46,7 +45,7 @@ namespace UnityEngine
             if (m_Started) return;
             m_Age++;
             progress = Math.Min(0.9f, m_Age * 0.9f / Frames);
-            if (m_Age < Frames || !allowSceneActivation) return;
+            if (m_Age < Frames) return;
             m_Started = true;
             if (m_Ready != null) m_Ready(); else Finish();
         }
@@ -55,7 +54,7 @@ namespace UnityEngine
             EngineHost.s_Async.Remove(this);
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
+            try { completed?.Invoke(this); } catch (Exception e) { Debug.LogException(e); }
         }
     }
 
