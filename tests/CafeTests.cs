@@ -120,20 +120,14 @@ public class CafeTests
         var run = Prepared(p => { Own(p, AllMachines); p["cafeClass"] = 3; });
         var order = Order(Shows(run.Play(Cmds(ToCafe, "wait 5", "show")))[0], 1);
         Assert.Equal(new[] { "soda_lemon", "coffee_black", "popcorn_yellow" }, order); // this seed's first order
-        var prices = new Dictionary<string, int> { ["coffee"] = 5, ["soda"] = 4, ["popcorn"] = 6, ["ice"] = 7, ["candyfloss"] = 8 };
-        var price = order.Sum(x => prices[x.Split('_')[0]]);
-        var first = Regex.Match(order[0], "^[a-z]+").Value;
-        var firstItem = first == "soda" ? "Soda(Clone)" : first == "coffee" ? "Coffee(Clone)" : first == "popcorn" ? "PopcornCup(Clone)" :
-            first == "ice" ? "IceCream(Clone)" : "Candyfloss(Clone)";
-
-        var shows = Shows(run.Play(Cmds(ToCafe, "wait 5", order.Select(x => "tap " + Machine(x)).ToArray(),
-            "wait 1.6", "tap " + firstItem, "tap Cloud", "wait 1", "show", "tap Cloud", "wait 1", "show")));
+        var shows = Shows(run.Play(Cmds(ToCafe, "wait 5", "tap SpriteMachineCoke", "tap CoffeeMachineBlack", "tap PopcornMachineYellow",
+            "wait 1.6", "tap Soda(Clone)", "tap Cloud", "wait 1", "show", "tap Cloud", "wait 1", "show")));
         Assert.Contains("  Cell1 [order_done]", shows[0]);
         Assert.Null(Text(shows[0], "OrderMoneyText"));
         Assert.Equal("$0", Text(shows[0], "MoneyText"));
         var tip = Money(Text(shows[1], "TipText"));
-        Assert.Equal("$" + ((int)(1.13f * price) + tip), Text(shows[1], "OrderMoneyText"));
-        Assert.Equal("$" + ((int)(1.13f * price) + tip), Text(shows[1], "MoneyText"));
+        Assert.Equal("$" + (16 + tip), Text(shows[1], "OrderMoneyText")); // (int)((4 + 5 + 6) × 1.13) + tip
+        Assert.Equal("$" + (16 + tip), Text(shows[1], "MoneyText"));
         Assert.DoesNotContain("(Clone)", shows[1].Substring(0, shows[1].IndexOf("  Cloud", StringComparison.Ordinal)));
     }
 
@@ -153,15 +147,12 @@ public class CafeTests
         Assert.Equal("$7", Text(shows[2], "SalesValue"));
         Assert.Equal("$" + (7 + tip), Text(shows[2], "TotalValue"));
         Assert.Equal(7 + tip, (int)Saved(run)["money"]);
-    }
 
-    [Fact]
-    public void ACreamedFullCakeThrownAwayCostsItsPriceAndCream()
-    {
-        var shows = Shows(Prepared(p => Own(p, 0, 11)).Play(Cmds(ToCafe, "tap WaffleCrackers", "tap RedJelly", "tap FancyCrackers",
-            "tap Cake(Clone)", "tap CreamMachinePink", "wait 1.6", "tap Cake(Clone)", "tap Bin", "wait 0.5", "show")));
-        Assert.Equal("-$13", Text(shows[0], "ThrownMoneyText(Clone)"));
-        Assert.Equal("$0", Text(shows[0], "MoneyText"));
+        // A whole creamed cake costs its price and the cream: 10 + 3.
+        var creamed = Shows(Prepared(p => Own(p, 0, 11)).Play(Cmds(ToCafe, "tap WaffleCrackers", "tap RedJelly", "tap FancyCrackers",
+            "tap Cake(Clone)", "tap CreamMachinePink", "wait 1.6", "tap Cake(Clone)", "tap Bin", "wait 0.5", "show")))[0];
+        Assert.Equal("-$13", Text(creamed, "ThrownMoneyText(Clone)"));
+        Assert.Equal("$0", Text(creamed, "MoneyText"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Resources (UnityEngine): assets from the folder Resources/ beside the program.
+// Stand-in for the Unity engine's Resources (UnityEngine): assets from the folder Resources/ beside the program;
+// as in the engine, a file name matches whatever its letter case.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +24,7 @@ namespace UnityEngine
             {
                 var dir = Path.GetDirectoryName(Path.Combine(Root, path));
                 var file = Directory.Exists(dir)
-                    ? Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault()
+                    ? Directory.GetFiles(dir).Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), Path.GetFileName(path), StringComparison.OrdinalIgnoreCase)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault()
                     : null;
                 if (file == null) return null;
                 asset = FromFile(file, type);
