@@ -118,6 +118,9 @@ namespace Player
                 var slider = go.GetComponent<Slider>();
                 if (slider)
                     parts.Add("(slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + ")");
+                foreach (var source in go.GetComponents<AudioSource>())
+                    if (source.isPlaying)
+                        parts.Add("(playing " + source.clip.name + " at " + source.volume.ToString("0.00", CultureInfo.InvariantCulture) + ")");
                 if (parts.Count > 0)
                     Console.WriteLine("  " + go.name + (seen[go.name] > 1 ? "#" + seen[go.name] : "") + " " + string.Join(" ", parts));
             }

@@ -185,6 +185,17 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void TheIntroMusicFadesInToTheMusicVolumeAndTheSliderChangesIt()
+    {
+        var shows = Shows(new GameRun().Play("wait 1.5", "show", "wait 2", "show", "key escape", "wait 0.2", "tap OptionsButton",
+            "slide MusicSlider 0.2", "show"));
+
+        Assert.Matches(@"SoundManager\(Clone\) \(playing intro at 0\.[0-2]\d\)", shows[0]);
+        Assert.Contains("SoundManager(Clone) (playing intro at 0.35)", shows[1]);
+        Assert.Contains("SoundManager(Clone) (playing intro at 0.14)", shows[2]);
+    }
+
+    [Fact]
     public void OptionsSaveTheVolumesOnClose()
     {
         var run = new GameRun();
