@@ -49,8 +49,8 @@ namespace Player
 
             var dialogue = Kit.Ui("Dialogue", canvas.transform);
             var display = Kit.Add<DialogueDisplay>(dialogue,
-                ("characterLeft", Character("Worker", dialogue.transform)),
-                ("characterRight", Character("Girl", dialogue.transform)),
+                ("characterLeft", Kit.Character("Worker", dialogue.transform)),
+                ("characterRight", Kit.Character("Girl", dialogue.transform)),
                 ("characterTalking", CharacterType.Left),
                 ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, isTalking = true, phrase = "build/worker_something_else" }),
                 ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, isTalking = false, phrase = "" }));
@@ -83,20 +83,6 @@ namespace Player
                 ("moodProgressBar", moodProgressBar),
                 ("moodText", moodText),
                 ("gradient", gradient));
-        }
-
-        /// <summary>A dialogue character: pose image and a speech cloud with the phrase.</summary>
-        static DialogueCharacter Character(string name, Transform parent)
-        {
-            var character = Kit.Ui(name, parent);
-            var model = Kit.Image(name + "Model", character.transform);
-            var cloud = Kit.Image(name + "Cloud", character.transform, "speech_cloud");
-            var phrase = Kit.Text(name + "Phrase", cloud.transform);
-            var prefix = name.ToLowerInvariant() + "_";
-            return Kit.Add<DialogueCharacter>(character,
-                ("phrase", phrase), ("model", model), ("textCloud", cloud.gameObject),
-                ("poseHello", Kit.Sprite(prefix + "hello")), ("poseLook", Kit.Sprite(prefix + "look")),
-                ("poseMiss", Kit.Sprite(prefix + "miss")), ("poseStand", Kit.Sprite(prefix + "stand")));
         }
     }
 }

@@ -108,6 +108,30 @@ namespace Player
             return button;
         }
 
+        /// <summary>The loading bar that LoadingController finds by its tag, empty at first.</summary>
+        public static LoadingBar LoadingBar(Transform parent)
+        {
+            var bar = Image("LoadingBar", parent, "loading_bar_back");
+            bar.gameObject.tag = "LoadingBar";
+            var fill = Image("LoadingFill", bar.transform, "loading_bar_fill");
+            fill.fillAmount = 0f;
+            return Add<LoadingBar>(bar.gameObject, ("_fill", fill), ("_fakeDuration", 1f));
+        }
+
+        /// <summary>A dialogue character: pose image and a speech cloud with the phrase.</summary>
+        public static DialogueCharacter Character(string name, Transform parent)
+        {
+            var character = Ui(name, parent);
+            var model = Image(name + "Model", character.transform);
+            var cloud = Image(name + "Cloud", character.transform, "speech_cloud");
+            var phrase = Text(name + "Phrase", cloud.transform);
+            var prefix = name.ToLowerInvariant() + "_";
+            return Add<DialogueCharacter>(character,
+                ("phrase", phrase), ("model", model), ("textCloud", cloud.gameObject),
+                ("poseHello", Sprite(prefix + "hello")), ("poseLook", Sprite(prefix + "look")),
+                ("poseMiss", Sprite(prefix + "miss")), ("poseStand", Sprite(prefix + "stand")));
+        }
+
         public static List<T> List<T>(params T[] items)
         {
             return new List<T>(items);

@@ -27,11 +27,7 @@ namespace Player
             var canvas = Kit.Ui("Canvas");
             Kit.Add<Canvas>(canvas);
             Kit.Image("Splash", canvas.transform, "splash");
-            var bar = Kit.Image("LoadingBar", canvas.transform, "loading_bar_back");
-            bar.gameObject.tag = "LoadingBar";
-            var fill = Kit.Image("LoadingFill", bar.transform, "loading_bar_fill");
-            fill.fillAmount = 0f;
-            Kit.Add<LoadingBar>(bar.gameObject, ("_fill", fill), ("_fakeDuration", 1f));
+            Kit.LoadingBar(canvas.transform);
         }
     }
 }

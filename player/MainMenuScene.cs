@@ -81,11 +81,7 @@ namespace Player
 
             var loading = Window<LoadingWindowUI>("LoadingWindow", windows);
             Kit.Label("LoadingTitle", loading.transform, "loading/title");
-            var bar = Kit.Image("LoadingBar", loading.transform, "loading_bar_back");
-            bar.gameObject.tag = "LoadingBar";
-            var fill = Kit.Image("LoadingFill", bar.transform, "loading_bar_fill");
-            fill.fillAmount = 0f;
-            Kit.Add<LoadingBar>(bar.gameObject, ("_fill", fill), ("_fakeDuration", 1f));
+            Kit.LoadingBar(loading.transform);
 
             var complete = Window<GameCompleteWindowUI>("GameCompleteWindow", windows);
             Kit.Label("GameCompleteTitle", complete.transform, "game_complete/title");
@@ -208,24 +204,11 @@ namespace Player
         {
             var go = Kit.Ui(name, parent);
             return Kit.Add<DialogueDisplay>(go,
-                ("characterLeft", Character(left, go.transform)),
-                ("characterRight", Character(right, go.transform)),
+                ("characterLeft", Kit.Character(left, go.transform)),
+                ("characterRight", Kit.Character(right, go.transform)),
                 ("characterTalking", CharacterType.Left),
                 ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, phrase = "" }),
                 ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, phrase = "" }));
-        }
-
-        static DialogueCharacter Character(string name, Transform parent)
-        {
-            var character = Kit.Ui(name, parent);
-            var model = Kit.Image(name + "Model", character.transform);
-            var cloud = Kit.Image(name + "Cloud", character.transform, "speech_cloud");
-            var phrase = Kit.Text(name + "Phrase", cloud.transform);
-            var prefix = name.ToLowerInvariant() + "_";
-            return Kit.Add<DialogueCharacter>(character,
-                ("phrase", phrase), ("model", model), ("textCloud", cloud.gameObject),
-                ("poseHello", Kit.Sprite(prefix + "hello")), ("poseLook", Kit.Sprite(prefix + "look")),
-                ("poseMiss", Kit.Sprite(prefix + "miss")), ("poseStand", Kit.Sprite(prefix + "stand")));
         }
     }
 }

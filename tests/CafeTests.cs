@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static GameRun;
 
 /// <summary>The cafe day and each of its jobs, played through the player as a program from a saved profile.</summary>
 public class CafeTests
@@ -44,7 +45,7 @@ public class CafeTests
         Assert.StartsWith("scene MainMenu", day[2]);
         Assert.Equal("3", Text(day[2], "DayValue"));
         Assert.Equal("$" + pay, Text(day[2], "MoneyValue"));
-        var profile = Saved(run);
+        var profile = Profile(run);
         Assert.Equal(3, (int)profile["days"]);
         Assert.Equal(pay, (int)profile["money"]);
     }
@@ -146,7 +147,7 @@ public class CafeTests
         Assert.Equal("$" + (10 + tip - 3), Text(shows[1], "MoneyText"));
         Assert.Equal("$7", Text(shows[2], "SalesValue"));
         Assert.Equal("$" + (7 + tip), Text(shows[2], "TotalValue"));
-        Assert.Equal(7 + tip, (int)Saved(run)["money"]);
+        Assert.Equal(7 + tip, (int)Profile(run)["money"]);
 
         // A whole creamed cake costs its price and the cream: 10 + 3.
         var creamed = Shows(Prepared(p => Own(p, 0, 11)).Play(Cmds(ToCafe, "tap WaffleCrackers", "tap RedJelly", "tap FancyCrackers",
@@ -194,7 +195,7 @@ public class CafeTests
         // A first start makes the new profile; its day is then shortened to 6 s so that one customer comes.
         var run = new GameRun();
         run.Play("wait 1.1", "key escape", "wait 0.1");
-        var profile = Saved(run);
+        var profile = Profile(run);
         profile["dayTime"] = 6;
         File.WriteAllText(ProfileFile(run), profile.ToString());
 
@@ -224,8 +225,8 @@ public class CafeTests
         var day = Shows(again.Play(Cmds(tutorial, Bake(Order(shows[7], 1)), "tap Cloud", "wait 8", "show")));
         Assert.Equal("$17", Text(day[9], "SalesValue"));
         Assert.Equal("2 of 2", Text(day[9], "CustomersValue"));
-        Assert.Equal(new[] { true, false, false }, Saved(again)["tutorialComplete"].Select(x => (bool)x));
-        Assert.Equal(2, (int)Saved(again)["days"]);
+        Assert.Equal(new[] { true, false, false }, Profile(again)["tutorialComplete"].Select(x => (bool)x));
+        Assert.Equal(2, (int)Profile(again)["days"]);
     }
 
     [Fact]
@@ -239,7 +240,7 @@ public class CafeTests
         Assert.Equal("The coffee is ready. Tap the cup to pick it up.", Text(shows[1], "StepText"));
         Assert.Equal("Great! Coffee lovers will come to you now.", Text(shows[2], "StepText"));
         Assert.Equal("$8", Text(shows[3], "TotalValue"));
-        Assert.Equal(new[] { true, true, false }, Saved(coffee)["tutorialComplete"].Select(x => (bool)x));
+        Assert.Equal(new[] { true, true, false }, Profile(coffee)["tutorialComplete"].Select(x => (bool)x));
 
         var cream = Prepared(p => { Own(p, 0, 2, 11); p["tutorialComplete"][1] = true; p["dayTime"] = 4; });
         shows = Shows(cream.Play(Cmds(ToCafe, "show", "tap", "wait 1", "tap ChocolateCrackers", "tap GreenJelly", "tap ChocolateCrackers",
@@ -249,7 +250,7 @@ public class CafeTests
         Assert.Equal("The cream is on! Tap the cake to pick it up.", Text(shows[1], "StepText"));
         Assert.Null(Text(shows[2], "StepText"));
         Assert.Equal("$13", Text(shows[3], "TotalValue"));
-        Assert.Equal(new[] { true, true, true }, Saved(cream)["tutorialComplete"].Select(x => (bool)x));
+        Assert.Equal(new[] { true, true, true }, Profile(cream)["tutorialComplete"].Select(x => (bool)x));
     }
 
     [Fact]
@@ -275,14 +276,6 @@ public class CafeTests
     // ---- helpers ----
 
     static string[] Cmds(params object[] parts) => parts.SelectMany(x => x as string[] ?? new[] { (string)x }).ToArray();
-
-    static List<string> Shows(string output) => Regex.Split(output, "(?m)^(?=scene )").Skip(1).ToList();
-
-    static string Text(string show, string name)
-    {
-        var match = Regex.Match(show, "(?m)^  " + Regex.Escape(name) + " \"(.*?)\"( \\[|$| \\(|\\r)");
-        return match.Success ? match.Groups[1].Value : null;
-    }
 
     static int Money(string text) => int.Parse(Regex.Match(text, @"\$(\d+)").Groups[1].Value);
 
@@ -365,10 +358,6 @@ public class CafeTests
     /// </summary>
     static GameRun Prepared(Action<JObject> change)
     {
-        var run = new GameRun();
-        var folder = Path.Combine(run.DataPath, "Configs/UserProfiles");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(run.DataPath, "PlayerPrefs.json"), "{\"FirstLaunch\":1,\"IntroPlayed\":1}");
         var dialogues = Enumerable.Repeat(true, 29).ToArray();
         dialogues[3] = dialogues[7] = false;
         var profile = new JObject
@@ -381,8 +370,7 @@ public class CafeTests
         };
         Own(profile, 0);
         change(profile);
-        File.WriteAllText(Path.Combine(folder, "1.json"), profile.ToString());
-        return run;
+        return WithProfile(profile);
     }
 
     /// <summary>A second run that starts from the same saved state, so that it replays the same draws.</summary>
@@ -398,7 +386,4 @@ public class CafeTests
         return copy;
     }
 
-    static string ProfileFile(GameRun run) => Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single();
-
-    static JObject Saved(GameRun run) => JObject.Parse(File.ReadAllText(ProfileFile(run)));
 }

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 
 /// <summary>
 /// Starts the player as its own process, as `dotnet run --project player` does, feeds it commands
@@ -34,6 +38,31 @@ public sealed class GameRun
         if (!process.WaitForExit(120000))
             process.Kill();
         return output.Result + error.Result;
+    }
+
+    /// <summary>A run whose intro was played before, starting from the given saved profile.</summary>
+    public static GameRun WithProfile(JObject profile)
+    {
+        var run = new GameRun();
+        var folder = Path.Combine(run.DataPath, "Configs/UserProfiles");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(run.DataPath, "PlayerPrefs.json"), "{\"IntroPlayed\":1,\"FirstLaunch\":1}");
+        File.WriteAllText(Path.Combine(folder, "1.json"), profile.ToString());
+        return run;
+    }
+
+    public static string ProfileFile(GameRun run) => Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single();
+
+    public static JObject Profile(GameRun run) => JObject.Parse(File.ReadAllText(ProfileFile(run)));
+
+    /// <summary>The output of each `show`, in order.</summary>
+    public static List<string> Shows(string output) => Regex.Split(output, "(?m)^(?=scene )").Skip(1).ToList();
+
+    /// <summary>The text that `show` printed for the object NAME, or null when it is not shown with a text.</summary>
+    public static string Text(string show, string name)
+    {
+        var match = Regex.Match(show, "(?m)^  " + Regex.Escape(name) + " \"(.*?)\"( \\[|$| \\(|\\r)");
+        return match.Success ? match.Groups[1].Value : null;
     }
 
     /// <summary>The text after the last `show` in the output.</summary>

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static GameRun;
 
 /// <summary>House building, game completion and the outro, played through the player from a saved profile.</summary>
 public class HouseTests
@@ -150,12 +151,8 @@ public class HouseTests
     /// <summary>A run that starts from a saved profile with the intro played: money, mood, built upgrades as 0/1, owned machines, done dialogues.</summary>
     static GameRun Prepared(int money, float mood, string built, int machines, IEnumerable<int> done)
     {
-        var run = new GameRun();
-        var folder = Path.Combine(run.DataPath, "Configs/UserProfiles");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(run.DataPath, "PlayerPrefs.json"), "{\"IntroPlayed\":1,\"FirstLaunch\":1}");
         var none = new JArray();
-        var profile = new JObject
+        return WithProfile(new JObject
         {
             ["userName"] = "Player", ["id"] = 1, ["mainMood"] = mood, ["money"] = money, ["days"] = 12, ["qualification"] = 1, ["dayTime"] = 60,
             ["items"] = new JObject
@@ -168,27 +165,14 @@ public class HouseTests
             ["dialogueComplete"] = new JArray(Enumerable.Range(0, 29).Select(done.Contains)),
             ["lastBoughtAutomats"] = none, ["Scores"] = none, ["gameVersion"] = 1.0,
             ["volumeOptions"] = new JObject { ["soundVolume"] = 0.5, ["musicVolume"] = 0.35 },
-        };
-        File.WriteAllText(Path.Combine(folder, "1.json"), profile.ToString());
-        return run;
+        });
     }
-
-    static JObject Profile(GameRun run) =>
-        JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single()));
 
     static XmlDocument Xml(string path)
     {
         var xml = new XmlDocument();
         xml.Load(Path.Combine(AppContext.BaseDirectory, "Resources", path));
         return xml;
-    }
-
-    static List<string> Shows(string output) => Regex.Split(output, "(?m)^(?=scene )").Skip(1).ToList();
-
-    static string Text(string show, string name)
-    {
-        var match = Regex.Match(show, "(?m)^  " + Regex.Escape(name) + " \"(.*?)\"( \\[|$| \\(|\\r)");
-        return match.Success ? match.Groups[1].Value : null;
     }
 
     /// <summary>The build buttons' labels, colour tags removed, e.g. "Mend the walls $600".</summary>

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static GameRun;
 
 /// <summary>The start, the intro and every main-menu job, each played through the player as a program.</summary>
 public class MainMenuTests
@@ -313,20 +314,6 @@ public class MainMenuTests
     // ---- helpers ----
 
     static string[] Cmds(string[] start, params string[] more) => start.Concat(more).ToArray();
-
-    /// <summary>The output of each `show`, in order.</summary>
-    static List<string> Shows(string output) => Regex.Split(output, "(?m)^(?=scene )").Skip(1).ToList();
-
-    /// <summary>The text that `show` printed for the object NAME, or null when it is not shown with a text.</summary>
-    static string Text(string show, string name)
-    {
-        var match = Regex.Match(show, "(?m)^  " + Regex.Escape(name) + " \"(.*?)\"( \\[|$| \\(|\\r)");
-        return match.Success ? match.Groups[1].Value : null;
-    }
-
-    static string ProfileFile(GameRun run) => Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single();
-
-    static JObject Profile(GameRun run) => JObject.Parse(File.ReadAllText(ProfileFile(run)));
 
     static void Done(JObject profile, params int[] dialogues)
     {
