@@ -20,6 +20,7 @@ public class StickStack : MonoBehaviour
 
 	public static event ClickAction OnClicked;
 	private void Awake() {
+		machine.OnClick += StickStackUpdate;
 		// Children tagged "stick" are appended to whatever the inspector already assigned.
 		foreach (Transform item in transform) {	
 			if (item.tag == "stick") {

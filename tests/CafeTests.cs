@@ -94,6 +94,8 @@ public class CafeTests
         Assert.Contains("  cup1 [cup]\n", shows[1]);
         Assert.Contains("  popcorn_cup2 [popcorn_cup] (transparent)", shows[1]);
         Assert.Contains("  glass1 [glass]\n", shows[1]); // three soda machines: the glasses are already refilled
+        Assert.DoesNotContain("  stick1 ", shows[1]); // the candyfloss machine's use takes a stick
+        Assert.Contains("  stick2 [stick]", shows[1]);
         Assert.DoesNotContain("(transparent)", Regex.Match(shows[2], @"  cup1[^\n]*\n[^\n]*\n[^\n]*\n").Value);
 
         // A cafe with only the cake bar: no other machine, and the palm stands where the ice cream shelf would.
