@@ -32,7 +32,7 @@ namespace Player
             while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
             {
                 var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0 || words[0].StartsWith("#"))
+                if (words.Length == 0)
                     continue;
                 var arg = words.Length > 1 ? words[1].Trim() : null;
                 switch (words[0])
@@ -48,6 +48,11 @@ namespace Player
                         }
                         break;
                     case "key":
+                        if (arg != "escape" && arg != "any")
+                        {
+                            Console.WriteLine("unknown key " + arg);
+                            break;
+                        }
                         EngineHost.Press(arg == "escape" ? KeyCode.Escape : KeyCode.None);
                         EngineHost.Frame();
                         break;
@@ -60,8 +65,8 @@ namespace Player
                             slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
                         break;
                     case "wait":
-                        var seconds = float.Parse(arg ?? "0", CultureInfo.InvariantCulture);
-                        for (float passed = 0f; passed < seconds && !EngineHost.QuitRequested; passed += 0.02f)
+                        var frames = (int)Math.Round(float.Parse(arg ?? "0", CultureInfo.InvariantCulture) / 0.02f);
+                        for (; frames > 0 && !EngineHost.QuitRequested; frames--)
                             EngineHost.Frame();
                         break;
                     case "show":
@@ -82,7 +87,9 @@ namespace Player
         static GameObject Find(string reference)
         {
             var parts = reference.Split('#');
-            int index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+            int index = 1;
+            if (parts.Length > 1 && !int.TryParse(parts[1], out index))
+                return null;
             return EngineHost.ActiveObjects().Where(o => o.name == parts[0]).Skip(index - 1).FirstOrDefault();
         }
 

@@ -31,7 +31,7 @@ public class CafeTests
         // The first customer is served, the second one waits until their mood runs out; then the day ends.
         var order = Order(shows[3], 1);
         var day = Shows(run.Play(Cmds(ToCafe, "wait 15.5", Bake(order), "tap Cloud", "wait 1", "show", "wait 70", "show",
-            "tap ContinueButton", "wait 1", "show")));
+            "tap ContinueButton", "wait 1.5", "show")));
         var pay = Money(Text(day[0], "OrderMoneyText"));
         Assert.Equal("$" + pay, Text(day[0], "MoneyText"));
         var tip = Money(Text(day[0], "TipText"));
