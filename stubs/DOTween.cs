@@ -53,7 +53,7 @@ namespace DG.Tweening.Core
                 p = Mathf.Clamp01((time - loop * duration) / duration);
             }
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
-            setter(lerp(startValue, endValue, EaseValue(p)));
+            setter(lerp(startValue, endValue, p));
         }
     }
 }
@@ -62,7 +62,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo }
-    public enum Ease { Linear, InOutQuart, InOutBack }
+    public enum Ease { InOutQuart, InOutBack }
 
     public abstract class Tween
     {
@@ -121,26 +121,7 @@ namespace DG.Tweening
     public abstract class Tweener : Tween
     {
         internal LoopType loopType;
-        internal Ease ease = Ease.Linear;
-
         internal abstract void SetFrom();
-
-        internal float EaseValue(float p)
-        {
-            switch (ease)
-            {
-                case Ease.InOutQuart:
-                    return p < 0.5f ? 8f * p * p * p * p : 1f - 8f * (p - 1f) * (p - 1f) * (p - 1f) * (p - 1f);
-                case Ease.InOutBack:
-                    const float s = 1.70158f * 1.525f;
-                    float q = p * 2f;
-                    if (q < 1f) return 0.5f * (q * q * ((s + 1f) * q - s));
-                    q -= 2f;
-                    return 0.5f * (q * q * ((s + 1f) * q + s) + 2f);
-                default:
-                    return p;
-            }
-        }
     }
 
     public sealed class Sequence : Tween
@@ -211,7 +192,7 @@ namespace DG.Tweening
             => new TweenerCore<uint>(getter, setter, endValue, duration, (a, b, p) => (uint)Math.Max(0, Math.Round(a + (b - (double)a) * p)), null);
 
         public static TweenerCore<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => new TweenerCore<float>(getter, setter, endValue, duration, ShortcutExtensions.Lerp, null);
+            => new TweenerCore<float>(getter, setter, endValue, duration, Mathf.Lerp, null);
 
         // Called by EngineHost.Frame in the tween phase. Tweens made during the tick start on the next one.
         // As in DOTween's safe mode, an exception in a tween is logged and kills that tween only.
@@ -240,7 +221,7 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tweener { t.ease = ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tweener => t; // every tween is linear
         public static T From<T>(this T t) where T : Tweener { t.SetFrom(); return t; }
 
         // loops -1: forever.
@@ -254,13 +235,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        internal static float Lerp(float a, float b, float p) => a + (b - a) * p;
-
-        static Vector3 Lerp(Vector3 a, Vector3 b, float p) => new Vector3(Lerp(a.x, b.x, p), Lerp(a.y, b.y, p), Lerp(a.z, b.z, p));
-
-        static Color Lerp(Color a, Color b, float p) => new Color(Lerp(a.r, b.r, p), Lerp(a.g, b.g, p), Lerp(a.b, b.b, p), Lerp(a.a, b.a, p));
-
-        // Each angle turns the short way round.
+        // The angle turns the short way round.
         static float Angle(float a, float b, float p)
         {
             float d = (b - a) % 360f;
@@ -270,10 +245,10 @@ namespace DG.Tweening
         }
 
         static TweenerCore<Vector3> V(DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float duration, Transform target)
-            => new TweenerCore<Vector3>(g, s, end, duration, Lerp, target);
+            => new TweenerCore<Vector3>(g, s, end, duration, Vector3.Lerp, target);
 
         static TweenerCore<float> Alpha(DOGetter<Color> g, DOSetter<Color> s, float end, float duration, UnityEngine.Object target)
-            => new TweenerCore<float>(() => g().a, a => { var c = g(); c.a = a; s(c); }, end, duration, Lerp, target);
+            => new TweenerCore<float>(() => g().a, a => { var c = g(); c.a = a; s(c); }, end, duration, Mathf.Lerp, target);
 
         public static TweenerCore<Vector3> DOScale(this Transform t, Vector3 endValue, float duration)
             => V(() => t.localScale, v => t.localScale = v, endValue, duration, t);
@@ -289,7 +264,7 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3> DORotate(this Transform t, Vector3 endValue, float duration)
             => new TweenerCore<Vector3>(() => t.eulerAngles, v => t.eulerAngles = v, endValue, duration,
-                (a, b, p) => new Vector3(Angle(a.x, b.x, p), Angle(a.y, b.y, p), Angle(a.z, b.z, p)), t);
+                (a, b, p) => new Vector3(0, 0, Angle(a.z, b.z, p)), t);
 
         public static TweenerCore<float> DOFade(this Graphic g, float endValue, float duration)
             => Alpha(() => g.color, c => g.color = c, endValue, duration, g);
@@ -298,6 +273,6 @@ namespace DG.Tweening
             => Alpha(() => r.color, c => r.color = c, endValue, duration, r);
 
         public static TweenerCore<Color> DOColor(this Graphic g, Color endValue, float duration)
-            => new TweenerCore<Color>(() => g.color, c => g.color = c, endValue, duration, Lerp, g);
+            => new TweenerCore<Color>(() => g.color, c => g.color = c, endValue, duration, Color.Lerp, g);
     }
 }

@@ -7,8 +7,8 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        internal static bool initialized;
-        public static void Initialize(string appId) { initialized = true; }
+        // No ad network to set up.
+        public static void Initialize(string appId) { }
     }
 
     public class AdRequest
@@ -30,7 +30,7 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public void LoadAd(AdRequest request) { loaded = MobileAds.initialized; }
+        public void LoadAd(AdRequest request) { loaded = true; }
 
         public bool IsLoaded() => loaded;
 

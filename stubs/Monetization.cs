@@ -1,7 +1,5 @@
 // Stand-in for the Unity Ads plug-in (UnityEngine.Monetization); only the members the game calls. No ad network:
 // initialising makes placements ready, and a shown video reports Finished at once.
-using System.Collections.Generic;
-
 namespace UnityEngine.Monetization
 {
     public enum ShowResult { Failed, Skipped, Finished }
@@ -13,31 +11,24 @@ namespace UnityEngine.Monetization
         public ShowAdFinishCallback finishCallback;
     }
 
-    public class PlacementContent
-    {
-        internal PlacementContent(string placementId) { this.placementId = placementId; }
-        internal readonly string placementId;
-    }
+    public class PlacementContent { }
 
     public class ShowAdPlacementContent : PlacementContent
     {
-        internal ShowAdPlacementContent(string placementId) : base(placementId) { }
+        readonly string placementId;
+        internal ShowAdPlacementContent(string placementId) { this.placementId = placementId; }
 
-        public bool showing { get; private set; }
-
+        // A show ends within Show, watched to the end, so a placement is never seen showing.
+        public bool showing => false;
         public void Show(ShowAdCallbacks options)
         {
-            showing = true;
             Debug.Log("Ad placement '" + placementId + "' shown");
-            showing = false;
             options?.finishCallback?.Invoke(ShowResult.Finished);
         }
     }
 
     public static class Monetization
     {
-        static readonly Dictionary<string, ShowAdPlacementContent> placements = new Dictionary<string, ShowAdPlacementContent>();
-
         public static bool isSupported => true;
         public static bool isInitialized { get; private set; }
 
@@ -45,12 +36,6 @@ namespace UnityEngine.Monetization
 
         public static bool IsReady(string placementId) => isInitialized;
 
-        public static PlacementContent GetPlacementContent(string placementId)
-        {
-            if (!isInitialized) return null;
-            if (!placements.TryGetValue(placementId, out var content))
-                placements[placementId] = content = new ShowAdPlacementContent(placementId);
-            return content;
-        }
+        public static PlacementContent GetPlacementContent(string placementId) => isInitialized ? new ShowAdPlacementContent(placementId) : null;
     }
 }

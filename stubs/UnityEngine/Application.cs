@@ -15,26 +15,15 @@ namespace UnityEngine
 
     public static class Application
     {
-        static readonly string[] s_Codes =
-        {
-            "af", "ar", "eu", "be", "bg", "ca", "zh", "cs", "da", "nl", "en", "et", "fo", "fi", "fr", "de", "el", "he", "hu", "is",
-            "id", "it", "ja", "ko", "lv", "lt", "no", "pl", "pt", "ro", "ru", "sh", "sk", "sl", "es", "sv", "th", "tr", "uk", "vi",
-        };
-
         public static string version { get; set; } = "1.0";
-        public static bool isPlaying => true;
+        // The enum member named like the UI culture's language in English; Unknown when there is none.
         public static SystemLanguage systemLanguage
         {
             get
             {
                 var c = CultureInfo.CurrentUICulture;
-                if (c.Name == "zh-CN" || c.Name == "zh-SG" || c.Name.StartsWith("zh-Hans")) return SystemLanguage.ChineseSimplified;
-                if (c.Name.StartsWith("zh-")) return SystemLanguage.ChineseTraditional;
-                string code = c.TwoLetterISOLanguageName == "nb" || c.TwoLetterISOLanguageName == "nn" ? "no"
-                    : c.TwoLetterISOLanguageName == "sr" || c.TwoLetterISOLanguageName == "hr" || c.TwoLetterISOLanguageName == "bs" ? "sh"
-                    : c.TwoLetterISOLanguageName;
-                int i = Array.IndexOf(s_Codes, code);
-                return i < 0 ? SystemLanguage.Unknown : (SystemLanguage)i;
+                if (!c.IsNeutralCulture) c = c.Parent;
+                return Enum.TryParse(c.EnglishName, out SystemLanguage l) ? l : SystemLanguage.Unknown;
             }
         }
         public static string persistentDataPath

@@ -97,9 +97,8 @@ namespace UnityEngine
 
         static GameObject Build(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, GameObject.Owner.Asset) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag };
+            var go = new GameObject(src.name, GameObject.Owner.Asset, src.m_Transform is RectTransform) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag };
             map[src] = go;
-            if (src.m_Transform is RectTransform) go.AddComponent(typeof(RectTransform));
             map[src.m_Transform] = go.m_Transform;
             foreach (var c in src.m_Components)
             {
@@ -137,7 +136,7 @@ namespace UnityEngine
             }
             if (v is IList l && Serialization.ElementType(t) != null)
             {
-                var nl = (IList)Activator.CreateInstance(t);
+                var nl = (IList)Serialization.New(t);
                 foreach (var x in l) nl.Add(Copy(x, map, depth));
                 return nl;
             }

@@ -12,7 +12,7 @@ namespace UnityEngine
     public sealed class TextAsset : Object
     {
         [SerializeField] string m_Text;
-        public TextAsset(string text) { m_Text = text; }
+        internal TextAsset(string name, string text) { this.name = name; m_Text = text; }
         public string text => m_Text;
     }
 
@@ -66,15 +66,11 @@ namespace UnityEngine
         const float Duration = 1f;
         [NonSerialized] float m_StopAt = float.NegativeInfinity;
         public bool isStopped => Time.time >= m_StopAt;
-        public void Play(bool withChildren = true)
+        public void Play(bool withChildren = true) => Set(Time.time + Duration, withChildren);
+        public void Stop(bool withChildren = true) => Set(float.NegativeInfinity, withChildren);
+        void Set(float stopAt, bool withChildren)
         {
-            m_StopAt = Time.time + Duration;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Play(false);
-        }
-        public void Stop(bool withChildren = true)
-        {
-            m_StopAt = float.NegativeInfinity;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.Stop(false);
+            foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }) p.m_StopAt = stopAt;
         }
         // Particles are not simulated: emitting a burst changes nothing the game reads.
         public void Emit(int count) { }

@@ -16,14 +16,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Other, Async }
+        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Other }
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
         internal bool m_Done;
         internal Wait m_Wait;
         internal int m_Frame;
         internal float m_Until;
-        internal AsyncOperation m_Async;
         internal readonly List<Coroutine> m_Waiters = new List<Coroutine>();
     }
 
@@ -61,14 +60,7 @@ namespace UnityEngine
                     case WaitForSeconds w: co.m_Wait = Coroutine.Wait.Seconds; co.m_Until = Time.time + w.m_Seconds; return;
                     case WaitForFixedUpdate _: co.m_Wait = Coroutine.Wait.Fixed; return;
                     case WaitForEndOfFrame _: co.m_Wait = Coroutine.Wait.EndOfFrame; co.m_Frame = EngineHost.s_EndOfFrameCount; return;
-                    case AsyncOperation op: if (op.isDone) continue; co.m_Wait = Coroutine.Wait.Async; co.m_Async = op; return;
-                    case Coroutine child:
-                        if (child.m_Done) continue;
-                        co.m_Wait = Coroutine.Wait.Other; child.m_Waiters.Add(co); return;
-                    case IEnumerator nested:
-                        var sub = Start(co.m_Owner, nested);
-                        if (sub.m_Done) continue;
-                        co.m_Wait = Coroutine.Wait.Other; sub.m_Waiters.Add(co); return;
+                    case Coroutine child: if (child.m_Done) continue; co.m_Wait = Coroutine.Wait.Other; child.m_Waiters.Add(co); return;
                     default: co.m_Wait = Coroutine.Wait.Frame; return;
                 }
             }
@@ -92,8 +84,7 @@ namespace UnityEngine
                     Coroutine.Wait.Fixed => co.m_Wait == kind && co.m_Frame < Time.frameCount,
                     Coroutine.Wait.EndOfFrame => co.m_Wait == kind && co.m_Frame < EngineHost.s_EndOfFrameCount,
                     _ => co.m_Frame < Time.frameCount && (co.m_Wait == Coroutine.Wait.Frame
-                        || co.m_Wait == Coroutine.Wait.Seconds && Time.time >= co.m_Until - 1e-4f
-                        || co.m_Wait == Coroutine.Wait.Async && co.m_Async.isDone),
+                        || co.m_Wait == Coroutine.Wait.Seconds && Time.time >= co.m_Until - 1e-4f),
                 };
                 if (go) Step(co);
             }

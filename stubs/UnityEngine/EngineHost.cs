@@ -117,6 +117,12 @@ namespace UnityEngine
             mb.m_OnEnabled = false;
             Call(mb, "OnDisable");
         }
+        // A behaviour leaving play: OnDisable if it was enabled, its coroutines stop, and if destroyed its OnDestroy.
+        static void Stop(MonoBehaviour mb, bool destroy)
+        {
+            Disable(mb); Coroutines.StopAll(mb);
+            if (destroy && mb.m_Awoken) Call(mb, "OnDestroy");
+        }
         internal static void ComponentAdded(Component c)
         {
             if (c is MonoBehaviour mb && Live(c.m_GameObject)) AwakeAndEnable(mb);
@@ -131,7 +137,7 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             if (go.m_Owner == GameObject.Owner.Asset) return;
-            foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray()) { Disable(mb); Coroutines.StopAll(mb); }
+            foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray()) Stop(mb, false);
             foreach (var ch in go.m_Transform.m_Children.ToArray()) if (ch.m_GameObject.m_ActiveSelf) Deactivate(ch.m_GameObject);
         }
         internal static void EnabledChanged(Behaviour b)
@@ -157,11 +163,7 @@ namespace UnityEngine
                     break;
                 case Transform _: Debug.LogError("Destroying the transform component is not permitted."); break;
                 case Component c:
-                    if (c is MonoBehaviour mb)
-                    {
-                        Disable(mb); Coroutines.StopAll(mb);
-                        if (mb.m_Awoken) Call(mb, "OnDestroy");
-                    }
+                    if (c is MonoBehaviour mb) Stop(mb, true);
                     c.m_GameObject.m_Components.Remove(c);
                     c.m_Destroyed = true;
                     break;
@@ -171,11 +173,7 @@ namespace UnityEngine
         static void DestroyTree(GameObject go)
         {
             s_All.Remove(go);
-            foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray())
-            {
-                Coroutines.StopAll(mb);
-                if (mb.m_Awoken) Call(mb, "OnDestroy");
-            }
+            foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray()) Stop(mb, true);
             foreach (var ch in go.m_Transform.m_Children.ToArray()) DestroyTree(ch.m_GameObject);
             foreach (var c in go.m_Components) c.m_Destroyed = true;
             go.m_Destroyed = true;
@@ -245,7 +243,7 @@ namespace UnityEngine
             foreach (var go in s_All.ToArray())
                 if (go.m_Owner == GameObject.Owner.Scene && go.m_Transform.m_Parent == null) DestroyNow(go);
             s_Destroy.RemoveAll(d => d.obj == null);
-            s_ActiveScene = new Scene(s_Scenes[index].name, index);
+            s_ActiveScene = new Scene(s_Scenes[index].name);
             s_Building = true;
             try { s_Scenes[index].build(); }
             finally { s_Building = false; }

@@ -14,16 +14,15 @@ namespace UnityEngine
         [NonSerialized] internal Transform m_Transform;
         [NonSerialized] string m_Tag = "Untagged";
 
-        public GameObject(string name) : this(name, Owner.Scene) { }
-        public GameObject(string name, params Type[] components) : this(name, Owner.Scene)
+        public GameObject(string name, params Type[] components) : this(name, Owner.Scene, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
             foreach (var t in components) AddComponent(t);
         }
-        internal GameObject(string name, Owner owner)
+        internal GameObject(string name, Owner owner, bool rect = false)
         {
             this.name = name;
             m_Owner = owner;
-            m_Transform = new Transform();
+            m_Transform = rect ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
             EngineHost.Register(this);
@@ -32,7 +31,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-        public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -45,19 +43,10 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
-            if (type == typeof(Transform)) return m_Transform;
-            if (type == typeof(RectTransform))
-            {
-                if (m_Transform is RectTransform r) return r;
-                var rt = new RectTransform();
-                m_Transform.ReplaceWith(rt);
-                m_Components[0] = rt;
-                m_Transform = rt;
-                return rt;
-            }
-            var c = (Component)Activator.CreateInstance(type, true);
+            if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
+            var c = (Component)Serialization.New(type);
             c.m_GameObject = this;
             Serialization.FillNulls(c);
             m_Components.Add(c);
@@ -75,8 +64,7 @@ namespace UnityEngine
             Collect(this, includeInactive, list);
             return list.ToArray();
         }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(this, includeInactive, results); }
+        public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); Collect(this, false, results); }
         static void Collect<T>(GameObject go, bool inactive, List<T> list)
         {
             if (!inactive && !go.activeInHierarchy) return;
@@ -91,8 +79,6 @@ namespace UnityEngine
         }
         internal IEnumerable<Component> Live() => m_Components.Where(c => !c.m_Destroyed).ToArray();
 
-
-        public static GameObject Find(string name) => EngineHost.ActiveObjects().FirstOrDefault(g => g.name == name);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineHost.ActiveObjects().FirstOrDefault(g => g.m_Tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.ActiveObjects().Where(g => g.m_Tag == tag).ToArray();

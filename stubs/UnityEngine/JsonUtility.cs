@@ -53,14 +53,7 @@ namespace UnityEngine
             {
                 var token = JToken.Load(r);
                 if (t == typeof(Sprite) && token.Type == JTokenType.String) return new Sprite((string)token);
-                if (typeof(ScriptableObject).IsAssignableFrom(t) && token is JObject jo)
-                {
-                    var so = ScriptableObject.CreateInstance(t);
-                    using (var sub = jo.CreateReader()) s.Populate(sub, so);
-                    EngineHost.Call(so, "Awake");
-                    return so;
-                }
-                return null;
+                return typeof(ScriptableObject).IsAssignableFrom(t) && token is JObject jo ? NewAsset(t, jo.ToString(), "") : null;
             }
         }
 
@@ -71,10 +64,18 @@ namespace UnityEngine
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, s_Settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+
+        // A ScriptableObject as the engine loads one: created, its fields filled from the JSON, then its Awake.
+        internal static ScriptableObject NewAsset(Type type, string json, string name)
+        {
+            var so = ScriptableObject.CreateInstance(type);
+            so.name = name;
+            FromJsonOverwrite(json, so);
+            EngineHost.Call(so, "Awake");
+            return so;
+        }
     }
 }

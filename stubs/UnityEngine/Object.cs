@@ -7,15 +7,12 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_NextId;
-        [NonSerialized] readonly int m_Id = ++s_NextId;
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] string m_Name = "";
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-        public int GetInstanceID() => m_Id;
         public override string ToString() => this == null ? "null" : name + " (" + GetType().FullName + ")";
-        public override int GetHashCode() => m_Id;
+        public override int GetHashCode() => base.GetHashCode();
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
 
         static bool IsNull(Object o) => (object)o == null || o.m_Destroyed;

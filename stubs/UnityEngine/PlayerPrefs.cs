@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's PlayerPrefs (UnityEngine): kept in a file under Application.persistentDataPath.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -25,8 +26,7 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = value; File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && v is long l ? (int)l : v is int i ? i : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? Convert.ToInt32(v) : defaultValue;
         public static void SetString(string key, string value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;

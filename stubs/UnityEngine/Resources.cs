@@ -39,19 +39,11 @@ namespace UnityEngine
         static Object FromFile(string file, Type type)
         {
             var ext = Path.GetExtension(file).ToLowerInvariant();
-            Object asset = null;
+            var name = Path.GetFileNameWithoutExtension(file);
             if (ext == ".json" && typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
-            {
-                var so = ScriptableObject.CreateInstance(type);
-                so.name = Path.GetFileNameWithoutExtension(file);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
-                EngineHost.Call(so, "Awake");
-                return so;
-            }
-            if (ext == ".xml" || ext == ".txt" || ext == ".json") asset = new TextAsset(File.ReadAllText(file));
-            else if (s_Audio.Contains(ext)) asset = new AudioClip(Path.GetFileNameWithoutExtension(file));
-            if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
-            return asset;
+                return JsonUtility.NewAsset(type, File.ReadAllText(file), name);
+            if (ext == ".xml" || ext == ".txt" || ext == ".json") return new TextAsset(name, File.ReadAllText(file));
+            return s_Audio.Contains(ext) ? new AudioClip(name) : null;
         }
 
         public static T[] LoadAll<T>(string path) where T : Object

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public RectTransform rectTransform => (RectTransform)gameObject.AddComponent(typeof(RectTransform));
+        public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public class Image : Graphic
