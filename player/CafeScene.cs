@@ -23,10 +23,10 @@ namespace Player
             RegisterTutorialWindow();
 
             // The clock comes first so that its Start has taken its Animator before GameController.Start sets the time.
-            var clock = Kit.Add<Clock>(SpriteObj("Clock", null, "clock"));
+            var clock = Kit.Add<Clock>(Kit.SpriteObj("Clock", null, "clock"));
             Kit.Add<Animator>(clock.gameObject);
 
-            var tableObject = SpriteObj("Table", null, "table");
+            var tableObject = Kit.SpriteObj("Table", null, "table");
             Kit.Add<Collider2D>(tableObject);
             var table = Kit.Add<Table>(tableObject, ("cakePrefab", config.cakePrefab.gameObject), ("cakePosition", new Vector3(0, 0.3f, 0)),
                 ("silouette", Silhouette(tableObject, "Silhouette").GetComponent<SpriteRenderer>()));
@@ -71,11 +71,10 @@ namespace Player
 
             // The UI canvas: money, the thrown-money texts, tutorial hints (placed first under it) and the windows.
             var ui = Kit.Ui("UI", null, "UI");
-            Kit.Add<Canvas>(ui);
             var moneyText = Kit.Text("MoneyText", ui.transform, "$0");
             var thrownMoney = Kit.Ui("ThrownMoney", ui.transform);
 
-            var bin = SpriteObj("Bin", null, "bin");
+            var bin = Kit.SpriteObj("Bin", null, "bin");
             Kit.Add<Animator>(bin);
             Kit.Add<Collider2D>(bin);
             var binMoney = EngineHost.Prefab("ThrownMoneyText");
@@ -83,28 +82,28 @@ namespace Player
             Kit.Add<AnimationTypes>(binMoney);
             binMoney.SetActive(false);
             Kit.Add<Bin>(bin, ("prices", prices), ("moneyTextPrefab", binMoney.GetComponent<TMP_Text>()), ("moneyTextParent", thrownMoney.transform),
-                ("silouette", SpriteObj("Silhouette", bin.transform, "bin_silhouette", false).GetComponent<SpriteRenderer>()));
+                ("silouette", Kit.SpriteObj("Silhouette", bin.transform, "bin_silhouette", false).GetComponent<SpriteRenderer>()));
 
             var zone = Kit.Add<CustomerZone>(Kit.Obj("CustomerZone"),
                 ("customerPositions", Kit.List(new Vector3(-3, 2, 0), new Vector3(0, 2, 0), new Vector3(3, 2, 0))),
                 ("customers", new List<Customer>()));
 
             // Furniture, all tagged `furniture`; GameController.SetFurniture shows the pieces the owned machines need.
-            SpriteObj("palm", null, "palm", true, "furniture");
-            SpriteObj("picture1", null, "picture1", true, "furniture");
-            SpriteObj("picture2", null, "picture2", true, "furniture");
-            var cupsShelf = SpriteObj("shelve_cups", null, "shelve_cups", true, "furniture");
+            Kit.SpriteObj("palm", null, "palm", true, "furniture");
+            Kit.SpriteObj("picture1", null, "picture1", true, "furniture");
+            Kit.SpriteObj("picture2", null, "picture2", true, "furniture");
+            var cupsShelf = Kit.SpriteObj("shelve_cups", null, "shelve_cups", true, "furniture");
             Shelf<Coffee>("cups", cupsShelf.transform, "cup", Find(MachineType.CoffeeMachineBlack), Find(MachineType.CoffeeMachineMilk));
             Shelf<Soda>("glasses", cupsShelf.transform, "glass", Find(MachineType.SodaMachineCoke), Find(MachineType.FantaMachineCoke), Find(MachineType.SpriteMachineCoke));
             Shelf<PopcornCup>("popcorn", cupsShelf.transform, "popcorn_cup", Find(MachineType.PopcornMachineYellow), Find(MachineType.PopcornPink));
-            var iceShelf = SpriteObj("shelve_ice_cream", null, "shelve_ice_cream", true, "furniture");
+            var iceShelf = Kit.SpriteObj("shelve_ice_cream", null, "shelve_ice_cream", true, "furniture");
             Shelf<IceCream>("cones", iceShelf.transform, "cone", Find(MachineType.IceCreamMachineChocolate), Find(MachineType.IceCreamMachinePink), Find(MachineType.IceCreamMachineWhite));
-            var itemStack = SpriteObj("IceCreamStack", iceShelf.transform, "cone_stack");
+            var itemStack = Kit.SpriteObj("IceCreamStack", iceShelf.transform, "cone_stack");
             Kit.Add<Collider2D>(itemStack);
             Kit.Add<ItemStack>(itemStack, ("iceCreamPrefab", config.iceCreamPrefab.gameObject), ("iceCreamPosition", new Vector3(0, 0.3f, 0)));
-            var sticks = SpriteObj("stick_stack", null, "stick_stack", true, "furniture");
+            var sticks = Kit.SpriteObj("stick_stack", null, "stick_stack", true, "furniture");
             for (int i = 1; i <= 5; i++)
-                SpriteObj("stick" + i, sticks.transform, "stick", true, "stick");
+                Kit.SpriteObj("stick" + i, sticks.transform, "stick", true, "stick");
             Kit.Add<StickStack>(sticks, ("machine", Find(MachineType.CandyflossMachine)), ("layers", new List<GameObject>()));
 
             var controller = Kit.Obj("GameController");
@@ -112,16 +111,9 @@ namespace Player
                 ("machines", machines), ("resourceConfig", config), ("clock", clock), ("customerZone", zone),
                 ("customerPrefab", BuildCustomer(config, prices)), ("customerInfo", new List<CustomerObject>()),
                 ("customerCount", 3), ("customerWaitMinTime", 5f), ("moneyText", moneyText));
-            Kit.Add<Tutorial>(controller, ("table", table), ("tutorialSteps", new List<TutorialStepObject>())).enabled = false;
+            Kit.Add<Tutorial>(controller, ("table", table)).enabled = false;
 
             BuildWindows(ui.transform);
-        }
-
-        static GameObject SpriteObj(string name, Transform parent, string sprite, bool active = true, string tag = null)
-        {
-            var go = Kit.Obj(name, parent, tag, active);
-            Kit.Add<SpriteRenderer>(go).sprite = Kit.Sprite(sprite);
-            return go;
         }
 
         static void LayerStack(string name, CakeLayer layer, string sprite)
@@ -130,13 +122,13 @@ namespace Player
             Kit.Add<Collider2D>(stack);
             Kit.Add<ParticleSystem>(stack);
             for (int i = 1; i <= 3; i++)
-                Kit.Add<AnimationTypes>(SpriteObj("Layer" + i, stack.transform, sprite));
-            Kit.Add<LayerStack>(stack, ("layer", layer), ("appearLayerTime", 0.3f), ("layers", new List<GameObject>()));
+                Kit.Add<AnimationTypes>(Kit.SpriteObj("Layer" + i, stack.transform, sprite));
+            Kit.Add<LayerStack>(stack, ("layer", layer), ("appearLayerTime", 0.3f));
         }
 
         static T Machine<T>(MachineType type, string sound, List<Machine> machines, params (string, object)[] fields) where T : Machine
         {
-            var go = SpriteObj(type.ToString(), null, "machine_" + type, false, "Machine");
+            var go = Kit.SpriteObj(type.ToString(), null, "machine_" + type, false, "Machine");
             var anim = Kit.Add<Animator>(go);
             Kit.Add<Collider2D>(go);
             var machine = Kit.Add<T>(go, fields);
@@ -144,7 +136,7 @@ namespace Player
             Kit.Set(machine, "machineName", sound);
             Kit.Set(machine, "machineType", type);
             Kit.Set(machine, "smokePuffPlaced", Kit.Add<ParticleSystem>(Kit.Obj("Smoke", go.transform)));
-            Kit.Set(machine, "silouette", SpriteObj("Silhouette", go.transform, "machine_silhouette", false).GetComponent<SpriteRenderer>());
+            Kit.Set(machine, "silouette", Kit.SpriteObj("Silhouette", go.transform, "machine_silhouette", false).GetComponent<SpriteRenderer>());
             anim.AddClipEvent("animationState", 1, WorkTime, "CompleteWork");
             machines.Add(machine);
             return machine;
@@ -157,7 +149,7 @@ namespace Player
                 ("creamLayer", config.cakeCreamLayersPrefabs.Find(x => x.type == cream)),
                 ("iceCreamLayer", config.iceCreamLayersPrefabs.Find(x => x.type == cream)),
                 ("cakePosition", new Vector3(0, 0.3f, 0)), ("icePosition", new Vector3(0, 0.5f, 0)));
-            machine.silouetteIceCream = SpriteObj("IceCreamSilhouette", machine.transform, "ice_cream_silhouette", false).GetComponent<SpriteRenderer>();
+            machine.silouetteIceCream = Kit.SpriteObj("IceCreamSilhouette", machine.transform, "ice_cream_silhouette", false).GetComponent<SpriteRenderer>();
             machine.anim.AddClipEvent("animationState", 11, WorkTime, "CompleteWork");
             machine.anim.AddClipEvent("animationState", 12, WorkTime, "CompleteWork");
         }
@@ -168,7 +160,7 @@ namespace Player
             var shelf = Kit.Obj(name, parent, "furniture");
             for (int i = 1; i <= 3; i++)
             {
-                var item = SpriteObj(sprite + i, shelf.transform, sprite);
+                var item = Kit.SpriteObj(sprite + i, shelf.transform, sprite);
                 Kit.Add<AnimationTypes>(item);
                 Kit.Add<T>(item);
                 Kit.Set(item.GetComponent<T>(), "sprite", item);
@@ -230,7 +222,7 @@ namespace Player
             var food = Kit.Add<T>(prefab, ("type", type), ("silouette", Silhouette(prefab, "Silhouette")));
             if (sprite != null)
             {
-                var child = SpriteObj("Sprite", prefab.transform, sprite);
+                var child = Kit.SpriteObj("Sprite", prefab.transform, sprite);
                 Kit.Add<AnimationTypes>(child);
                 Kit.Set(food, "sprite", child);
             }
@@ -239,7 +231,7 @@ namespace Player
 
         static GameObject Silhouette(GameObject parent, string name)
         {
-            return SpriteObj(name, parent.transform, parent.name.ToLowerInvariant() + "_silhouette", false);
+            return Kit.SpriteObj(name, parent.transform, parent.name.ToLowerInvariant() + "_silhouette", false);
         }
 
         static T Layer<T>(string name, string sprite, CakeLayerType layerType, object type) where T : CakeLayer
@@ -247,7 +239,7 @@ namespace Player
             var prefab = EngineHost.Prefab(name);
             Kit.Add<SpriteRenderer>(prefab).sprite = Kit.Sprite(sprite);
             Kit.Add<AnimationTypes>(prefab);
-            var layer = Kit.Add<T>(prefab, ("sprite", Kit.Sprite(sprite)), ("layerName", sprite), ("layerType", layerType));
+            var layer = Kit.Add<T>(prefab, ("layerName", sprite), ("layerType", layerType));
             Kit.Set(layer, "type", type);
             return layer;
         }
@@ -268,7 +260,7 @@ namespace Player
             Kit.Add<AnimationTypes>(prefab);
             Kit.Add<ParticleSystem>(prefab);
 
-            var cloudObject = SpriteObj("Cloud", prefab.transform, "cloud", true, "Clouds");
+            var cloudObject = Kit.SpriteObj("Cloud", prefab.transform, "cloud", true, "Clouds");
             cloudObject.transform.localPosition = new Vector3(0, 2, 0);
             Kit.Add<AnimationTypes>(cloudObject);
             Kit.Add<Collider2D>(cloudObject);
@@ -276,7 +268,7 @@ namespace Player
             var cells = new List<Transform>();
             for (int i = 1; i <= 3; i++)
             {
-                var cell = SpriteObj("Cell" + i, panel.transform, "order_done");
+                var cell = Kit.SpriteObj("Cell" + i, panel.transform, "order_done");
                 cell.GetComponent<SpriteRenderer>().enabled = false;
                 cell.transform.localPosition = new Vector3(i - 2, 0, 0);
                 Kit.Add<AnimationTypes>(cell);
@@ -294,21 +286,19 @@ namespace Player
             var cloud = Kit.Add<Cloud>(cloudObject, ("scale", new Vector3(0.5f, 0.5f, 1f)), ("cells", cells), ("children", new List<GameObject>()),
                 ("orderPanel", panel), ("serviceText", service), ("tipText", tip), ("moneyText", money));
 
-            var icon = SpriteObj("mood_icon", prefab.transform, "mood_perfect");
+            var icon = Kit.SpriteObj("mood_icon", prefab.transform, "mood_perfect");
             Kit.Add<ScaleAnimation>(icon);
-            var ring = SpriteObj("progress_ring", prefab.transform, "mood_ring");
+            var ring = Kit.SpriteObj("progress_ring", prefab.transform, "mood_ring");
             Kit.Add<AnimationTypes>(ring);
 
             Kit.Add<OrderConstructor>(prefab, ("prices", prices), ("resourceConfig", config), ("cloud", cloud));
-            Kit.Add<MoodController>(prefab, ("moodFactors", Kit.List(3f, 3.5f, 4f, 0f)),
-                ("moodIcon", icon.GetComponent<SpriteRenderer>()), ("moodRing", ring.GetComponent<SpriteRenderer>()));
+            Kit.Add<MoodController>(prefab, ("moodIcon", icon.GetComponent<SpriteRenderer>()), ("moodRing", ring.GetComponent<SpriteRenderer>()));
             return Kit.Add<Customer>(prefab, ("cloud", cloud), ("fadeTime", 0.5f));
         }
 
         static void RegisterTutorialWindow()
         {
             var prefab = EngineHost.Prefab("TutorialWindow");
-            Kit.Add<Image>(prefab).sprite = Kit.Sprite("tutorial_window");
             var step = Kit.Add<Text>(Kit.Ui("StepText", prefab.transform));
             var tap = Kit.Add<Text>(Kit.Ui("TapToContinue", prefab.transform));
             Kit.Add<TextNode>(tap.gameObject, ("node", "tutorial/tap_to_continue"));
@@ -326,7 +316,6 @@ namespace Player
             var dim = Kit.Image("Malevich", managerObject.transform, "dim", false);
 
             var stats = Kit.Ui("DayStatsWindow", managerObject.transform, null, false);
-            Kit.Image("Background", stats.transform, "window_day_stats");
             Kit.Label("Title", stats.transform, "day_complete/title");
             var salesTitle = Kit.Label("SalesTitle", stats.transform, "day_complete/sales");
             var salesValue = Kit.Text("SalesValue", stats.transform);
@@ -346,12 +335,7 @@ namespace Player
             Kit.Button("ContinueButton", stats.transform, window.CloseWindow, "button_continue");
 
             var loading = Kit.Ui("LoadingWindow", managerObject.transform, null, false);
-            Kit.Image("Background", loading.transform, "loading_back");
-            var bar = Kit.Image("LoadingBar", loading.transform, "loading_bar_back");
-            bar.gameObject.tag = "LoadingBar";
-            var fill = Kit.Image("LoadingFill", bar.transform, "loading_bar_fill");
-            fill.fillAmount = 0f;
-            Kit.Add<LoadingBar>(bar.gameObject, ("_fill", fill));
+            Kit.LoadingBar(loading.transform);
             Kit.Add<LoadingWindowUI>(loading);
 
             Kit.Add<UIWindowsManager>(managerObject, ("_malevich", dim.gameObject),

@@ -1,7 +1,6 @@
 // Scene `HouseScene`: the house with one child per upgrade of upgrades.xml, three build buttons, the builder's dialogue,
 // money and mood, the build particles and the balloons that fly when the house is complete.
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,20 +13,18 @@ namespace Player
             var controller = Kit.Add<HouseController>(Kit.Obj("HouseController"));
 
             var house = Kit.Add<House>(Kit.Obj("House"));
-            Kit.Add<SpriteRenderer>(house.gameObject).sprite = Kit.Sprite("house_old");
             var upgrades = new System.Xml.XmlDocument();
             upgrades.LoadXml(Resources.Load<TextAsset>("upgrades").text);
             foreach (System.Xml.XmlNode node in upgrades.SelectSingleNode("upgrades").ChildNodes)
             {
-                var part = Kit.Obj(node.Name, house.transform);
-                Kit.Add<SpriteRenderer>(part, ("sprite", Kit.Sprite("house_" + node.Name.ToLowerInvariant())), ("color", new Color(1, 1, 1, 0)));
+                var part = Kit.SpriteObj(node.Name, house.transform, "house_" + node.Name.ToLowerInvariant());
+                part.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
                 Kit.Add<AnimationTypes>(part);
             }
 
             var particles = Kit.Add<ParticleSystem>(Kit.Obj("BuildParticles"));
 
             var canvas = Kit.Ui("Canvas");
-            Kit.Add<Canvas>(canvas);
             var moneyText = Kit.Text("MoneyText", canvas.transform);
             var moodBar = Kit.Ui("MoodBar", canvas.transform);
             var moodFill = Kit.Image("MoodFill", moodBar.transform, "mood_bar_fill");
@@ -47,13 +44,7 @@ namespace Player
             }
             var exitButton = Kit.Button("ExitButton", canvas.transform, controller.ClickExit, "button_back");
 
-            var dialogue = Kit.Ui("Dialogue", canvas.transform);
-            var display = Kit.Add<DialogueDisplay>(dialogue,
-                ("characterLeft", Kit.Character("Worker", dialogue.transform)),
-                ("characterRight", Kit.Character("Girl", dialogue.transform)),
-                ("characterTalking", CharacterType.Left),
-                ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, isTalking = true, phrase = "build/worker_something_else" }),
-                ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, isTalking = false, phrase = "" }));
+            var display = Kit.Dialogue("Dialogue", canvas.transform, "Worker", "Girl", "build/worker_something_else");
 
             var balloons = Kit.Ui("Balloons", canvas.transform);
             var prefabs = new List<Transform>();
@@ -65,13 +56,9 @@ namespace Player
                 prefabs.Add(prefab.transform);
             }
 
-            var gradient = new Gradient();
-            gradient.colorKeys = new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1f) };
-
             Kit.Add<HouseController>(controller.gameObject,
                 ("dialog", display),
                 ("buildReqCur", new List<string>()),
-                ("houseUps", new bool[0]),
                 ("avalibleUpgrades", new List<string>()),
                 ("allButtons", buttons),
                 ("buildButtons", buttons.ToArray()),
@@ -82,7 +69,7 @@ namespace Player
                 ("exitButton", exitButton),
                 ("moodProgressBar", moodProgressBar),
                 ("moodText", moodText),
-                ("gradient", gradient));
+                ("gradient", Kit.Gradient()));
         }
     }
 }

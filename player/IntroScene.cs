@@ -14,11 +14,9 @@ namespace Player
             var controllerObject = Kit.Obj("IntroController");
             var skeleton = Kit.Add<SkeletonAnimation>(controllerObject);
             skeleton.AddTrack(3f, ("page_1", 0.5f), ("tap_1", 1f), ("page_2", 1.5f), ("tap_2", 2.5f));
-            Kit.Add<SoundIntroStep>(controllerObject, ("_soundPath", "music/intro"), ("_loop", true), ("_fadeTime", 1.5f));
+            Kit.Add<SoundIntroStep>(controllerObject, ("_soundPath", "music/intro"), ("_loop", true));
 
             var canvas = Kit.Ui("Canvas");
-            Kit.Add<Canvas>(canvas);
-            Kit.Image("IntroBackground", canvas.transform, "intro_background");
             var story1 = Page("Story1", canvas.transform, "intro/story_1");
             var story2 = Page("Story2", canvas.transform, "intro/story_2");
             var tapText = Kit.Label("TapToContinue", canvas.transform, "intro/tap_to_continue");

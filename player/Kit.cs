@@ -115,7 +115,7 @@ namespace Player
             bar.gameObject.tag = "LoadingBar";
             var fill = Image("LoadingFill", bar.transform, "loading_bar_fill");
             fill.fillAmount = 0f;
-            return Add<LoadingBar>(bar.gameObject, ("_fill", fill), ("_fakeDuration", 1f));
+            return Add<LoadingBar>(bar.gameObject, ("_fill", fill));
         }
 
         /// <summary>A dialogue character: pose image and a speech cloud with the phrase.</summary>
@@ -130,6 +130,34 @@ namespace Player
                 ("phrase", phrase), ("model", model), ("textCloud", cloud.gameObject),
                 ("poseHello", Sprite(prefix + "hello")), ("poseLook", Sprite(prefix + "look")),
                 ("poseMiss", Sprite(prefix + "miss")), ("poseStand", Sprite(prefix + "stand")));
+        }
+
+        /// <summary>A speaker on the left (saying `phrase` at first, if any) and a listener on the right.</summary>
+        public static DialogueDisplay Dialogue(string name, Transform parent, string left, string right, string phrase = "")
+        {
+            var go = Ui(name, parent);
+            return Add<DialogueDisplay>(go,
+                ("characterLeft", Character(left, go.transform)),
+                ("characterRight", Character(right, go.transform)),
+                ("characterTalking", CharacterType.Left),
+                ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, isTalking = phrase != "", phrase = phrase }),
+                ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, phrase = "" }));
+        }
+
+        /// <summary>Red through yellow to green.</summary>
+        public static Gradient Gradient()
+        {
+            var gradient = new Gradient();
+            gradient.colorKeys = new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1f) };
+            return gradient;
+        }
+
+        /// <summary>A world object drawn with a SpriteRenderer.</summary>
+        public static GameObject SpriteObj(string name, Transform parent, string sprite, bool active = true, string tag = null)
+        {
+            var go = Obj(name, parent, tag, active);
+            Add<SpriteRenderer>(go).sprite = Sprite(sprite);
+            return go;
         }
 
         public static List<T> List<T>(params T[] items)

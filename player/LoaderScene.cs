@@ -18,16 +18,11 @@ namespace Player
             var cheats = EngineHost.Prefab("CheatsManager");
             Kit.Add<CheatsManager>(cheats);
             var ads = EngineHost.Prefab("UnityAds");
-            Kit.Add<UnityAds>(ads, ("placementId", "video"));
+            Kit.Add<UnityAds>(ads);
 
             Kit.Add<Loader>(Kit.Obj("Loader"),
-                ("globalGameController", ggc), ("soundManager", sound), ("cheatsManager", cheats), ("unityAds", ads),
-                ("debug", false));
-
-            var canvas = Kit.Ui("Canvas");
-            Kit.Add<Canvas>(canvas);
-            Kit.Image("Splash", canvas.transform, "splash");
-            Kit.LoadingBar(canvas.transform);
+                ("globalGameController", ggc), ("soundManager", sound), ("cheatsManager", cheats), ("unityAds", ads));
+            Kit.LoadingBar(null);
         }
     }
 }

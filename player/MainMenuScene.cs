@@ -24,16 +24,14 @@ namespace Player
             Kit.Add<Clouds>(Kit.Obj("Sky"), ("clouds", cloudPrefabs.ToArray()), ("cloudsAmount", 3));
 
             var menu = Kit.Ui("MenuUI");
-            Kit.Add<Canvas>(menu);
             Kit.Add<UIController>(controller, ("_menuUI", menu));
-            Kit.Image("Background", menu.transform, "main_menu_background");
             var dim = Kit.Image("Dim", menu.transform, "dim", false).gameObject;
             var windows = Kit.Ui("Windows", menu.transform);
 
             var main = Window<MainMenuWindowUI>("MainMenuWindow", windows, true);
             var logo = Kit.Button("LogoButton", main.transform, main.OnClickLogoButton, "logo");
-            Kit.Add<Elefuncheat>(logo.gameObject, ("_cheatPrefab", Kit.Add<CheatsManager>(EngineHost.Prefab("CheatsManager")).gameObject));
-            var layout = Kit.Add<VerticalLayoutGroup>(Kit.Ui("MenuButtons", main.transform), ("spacing", 36f));
+            Kit.Add<Elefuncheat>(logo.gameObject);
+            var layout = Kit.Add<VerticalLayoutGroup>(Kit.Ui("MenuButtons", main.transform));
             Button("StartButton", layout.transform, main.OnClickStartButton, "main_menu/start");
             Button("OptionsButton", layout.transform, main.OnClickOptionsButton, "main_menu/options");
             Button("ScoresButton", layout.transform, main.OnClickScoresButton, "main_menu/scores");
@@ -49,9 +47,9 @@ namespace Player
             var options = Window<OptionsWindowUI>("OptionsWindow", windows);
             Kit.Label("OptionsTitle", options.transform, "options/title");
             Kit.Label("MusicLabel", options.transform, "options/music");
-            var music = Kit.Add<Slider>(Kit.Ui("MusicSlider", options.transform), ("maxValue", 1f));
+            var music = Kit.Add<Slider>(Kit.Ui("MusicSlider", options.transform));
             Kit.Label("SoundLabel", options.transform, "options/sound");
-            var sound = Kit.Add<Slider>(Kit.Ui("SoundSlider", options.transform), ("maxValue", 1f));
+            var sound = Kit.Add<Slider>(Kit.Ui("SoundSlider", options.transform));
             Kit.Set(options, "_musicSlider", music);
             Kit.Set(options, "_soundSlider", sound);
             Kit.Set(options, "versionText", Kit.Text("VersionText", options.transform));
@@ -130,11 +128,9 @@ namespace Player
             Kit.Label("MoodLabel", t, "start_game/mood");
             Kit.Set(window, "_moodProgressBar", Bar("MoodBar", t));
             Kit.Set(window, "_moodValue", Kit.Text("MoodValue", t));
-            var gradient = new Gradient();
-            gradient.colorKeys = new[] { new GradientColorKey(Color.red, 0f), new GradientColorKey(Color.yellow, 0.5f), new GradientColorKey(Color.green, 1f) };
-            Kit.Set(window, "gradientRYG", gradient);
+            Kit.Set(window, "gradientRYG", Kit.Gradient());
 
-            Kit.Set(window, "_dialogue", Dialogue("CafeDialogue", t, "Girl", "Student"));
+            Kit.Set(window, "_dialogue", Kit.Dialogue("CafeDialogue", t, "Girl", "Student"));
 
             Kit.Set(window, "playButton", Highlighted("PlayButton", t, window.OnClickPlayButton, "start_game/play"));
             Kit.Set(window, "buildButton", Highlighted("BuildButton", t, window.OnClickBuildButton, "start_game/build"));
@@ -146,7 +142,6 @@ namespace Player
         {
             var t = window.transform;
             Kit.Label("ShopTitle", t, "upgrade/title");
-            Kit.Set(window, "_parentWindow", window.gameObject);
             Kit.Set(window, "_proview", Kit.Image("MachinePreview", t));
             Kit.Set(window, "_nameText", Kit.Text("MachineName", t));
             Kit.Set(window, "_descrText", Kit.Text("MachineDescription", t));
@@ -162,18 +157,14 @@ namespace Player
             Kit.Set(window, "_incButton", Kit.Button("NextButton", t, window.OnClickPageInc, "button_next"));
             Kit.Set(window, "_backButton", Kit.Button("BackButton", t, window.CloseWindow, "button_back"));
             Kit.Set(window, "_coinsBurst", Kit.Add<ParticleSystem>(Kit.Obj("CoinsBurst", t)));
-            var dialogue = Dialogue("ShopDialogue", t, "Mechanic", "Girl");
+            var dialogue = Kit.Dialogue("ShopDialogue", t, "Mechanic", "Girl");
             Kit.Set(window, "_dialogue", dialogue);
             // The mechanic's hint cloud hides a while after each page change.
-            Kit.Add<UIAutoHide>(window.gameObject, ("_target", dialogue.characterLeft.textCloud), ("_delay", 5f));
+            Kit.Add<UIAutoHide>(window.gameObject, ("_target", dialogue.characterLeft.textCloud));
         }
 
-        static T Window<T>(string name, GameObject windows, bool active = false) where T : WindowUI
-        {
-            var window = Kit.Add<T>(Kit.Ui(name, windows.transform, null, active));
-            Kit.Image(name + "Panel", window.transform, "window_panel");
-            return window;
-        }
+        static T Window<T>(string name, GameObject windows, bool active = false) where T : WindowUI =>
+            Kit.Add<T>(Kit.Ui(name, windows.transform, null, active));
 
         static Button Button(string name, Transform parent, UnityAction onClick, string node)
         {
@@ -197,18 +188,6 @@ namespace Player
             var fill = Kit.Image(name + "Fill", bar.transform, "bar_fill");
             Kit.Add<ParticleSystem>(Kit.Obj(name + "Fx", bar.transform));
             return Kit.Add<UIProgressBarSimple>(bar.gameObject, ("_targetImage", fill));
-        }
-
-        /// <summary>The speaker on the left says the hints and the story lines; the one on the right listens.</summary>
-        static DialogueDisplay Dialogue(string name, Transform parent, string left, string right)
-        {
-            var go = Kit.Ui(name, parent);
-            return Kit.Add<DialogueDisplay>(go,
-                ("characterLeft", Kit.Character(left, go.transform)),
-                ("characterRight", Kit.Character(right, go.transform)),
-                ("characterTalking", CharacterType.Left),
-                ("stateLeftCharacter", new CharacterState { isVisible = true, pose = PoseState.Stand, phrase = "" }),
-                ("stateRightCharacter", new CharacterState { isVisible = true, pose = PoseState.Look, phrase = "" }));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -30,8 +29,10 @@ public class CafeTests
 
         // The first customer is served, the second one waits until their mood runs out; then the day ends.
         var order = Order(shows[3], 1);
-        var day = Shows(run.Play(Cmds(ToCafe, "wait 15.5", Bake(order), "tap Cloud", "wait 1", "show", "wait 70", "show",
-            "tap ContinueButton", "wait 1.5", "show")));
+        var output = run.Play(Cmds(ToCafe, "wait 15.5", Bake(order), "tap Cloud", "wait 1", "show", "wait 70", "show",
+            "tap ContinueButton", "wait 1.5", "show"));
+        var day = Shows(output);
+        Assert.DoesNotContain("Ad placement", output); // no ad before day 3
         var pay = Money(Text(day[0], "OrderMoneyText"));
         Assert.Equal("$" + pay, Text(day[0], "MoneyText"));
         var tip = Money(Text(day[0], "TipText"));
@@ -96,7 +97,7 @@ public class CafeTests
         Assert.Contains("  glass1 [glass]\n", shows[1]); // three soda machines: the glasses are already refilled
         Assert.DoesNotContain("  stick1 ", shows[1]); // the candyfloss machine's use takes a stick
         Assert.Contains("  stick2 [stick]", shows[1]);
-        Assert.DoesNotContain("(transparent)", Regex.Match(shows[2], @"  cup1[^\n]*\n[^\n]*\n[^\n]*\n").Value);
+        Assert.All(new[] { 1, 2, 3 }, n => Assert.Contains("  cup" + n + " [cup]\n", shows[2]));
 
         // A cafe with only the cake bar: no other machine, and the palm stands where the ice cream shelf would.
         var cakeOnly = Shows(Prepared(p => { }).Play(Cmds(ToCafe, "show")))[0];
@@ -197,15 +198,14 @@ public class CafeTests
         // A first start makes the new profile; its day is then shortened to 6 s so that one customer comes.
         var run = new GameRun();
         run.Play("wait 1.1", "key escape", "wait 0.1");
-        var profile = Profile(run);
-        profile["dayTime"] = 6;
-        File.WriteAllText(ProfileFile(run), profile.ToString());
+        EditProfile(run, p => p["dayTime"] = 6);
 
         var tutorial = new[] { "wait 1.2", "tap StartButton", "wait 0.1", "tap", "tap", "wait 0.1", "tap PlayButton", "wait 0.5", "show",
             "tap", "wait 1", "tap GreenJelly", "show", "tap WaffleCrackers", "show", "tap GreenJelly", "tap ChocolateCrackers", "show",
             "tap Cloud", "wait 1", "show", "tap GreenJelly", "wait 0.1", "tap Cake(Clone)", "tap Bin", "wait 0.5", "show", "tap", "wait 0.1", "show",
             "wait 5.5", "show", "wait 60", "show" };
-        var again = Copy(run);
+        var again = new GameRun(); // the same saved state, so that it replays the same draws
+        CopyTree(run.DataPath, again.DataPath);
         var shows = Shows(run.Play(tutorial));
         Assert.Equal("Welcome to your cafe! Let's learn how to make a cake.", Text(shows[0], "StepText"));
         Assert.Equal("Tap to continue", Text(shows[0], "TapToContinue"));
@@ -265,19 +265,14 @@ public class CafeTests
         var day3 = Prepared(p => { p["days"] = 3; p["dayTime"] = 4; }).Play(commands.ToArray());
         var afterAd = Shows(day3.Substring(day3.IndexOf("Show ad", StringComparison.Ordinal)));
         Assert.Contains("DevToDev: event 'Ads Shown'", day3);
+        Assert.Contains("Ad placement 'video' shown", day3);
         Assert.Null(Text(afterAd[0], "Title"));
         Assert.Null(Text(afterAd[3], "Title"));
         Assert.Equal("Day complete!", Text(afterAd[6], "Title"));
         Assert.Equal("0 of 0", Text(afterAd.Last(), "CustomersValue"));
-
-        var day2 = Prepared(p => p["dayTime"] = 4).Play(commands.ToArray());
-        Assert.DoesNotContain("Show ad", day2);
-        Assert.Equal("Day complete!", Text(GameRun.LastShow(day2), "Title"));
     }
 
     // ---- helpers ----
-
-    static string[] Cmds(params object[] parts) => parts.SelectMany(x => x as string[] ?? new[] { (string)x }).ToArray();
 
     static int Money(string text) => int.Parse(Regex.Match(text, @"\$(\d+)").Groups[1].Value);
 
@@ -315,14 +310,6 @@ public class CafeTests
 
     static string[] Bake(string[] cake) => cake.Take(3).Select(l => "tap " + Stack(l)).ToArray();
 
-    static string Machine(string sprite) => sprite switch
-    {
-        "coffee_black" => "CoffeeMachineBlack", "coffee_milk" => "CoffeeMachineMilk", "soda_coke" => "SodaMachineCoke",
-        "soda_orange" => "FantaMachineCoke", "soda_lemon" => "SpriteMachineCoke", "popcorn_yellow" => "PopcornMachineYellow",
-        "popcorn_pink" => "PopcornPink", "ice_cream_chocolate" => "IceCreamMachineChocolate", "ice_cream_pink" => "IceCreamMachinePink",
-        "ice_cream_white" => "IceCreamMachineWhite", _ => "CandyflossMachine",
-    };
-
     // Machine (by MachineType number) -> the food it adds and the sub-type list it extends, as a purchase would.
     static readonly (int food, string list, int type)[] MachineFood =
     {
@@ -358,34 +345,12 @@ public class CafeTests
     /// A run that starts at the main menu with a saved profile: day 2, the cake tutorial done, the story dialogues
     /// that would cover the cafe stats done, only the cake bar owned; `change` adjusts it.
     /// </summary>
-    static GameRun Prepared(Action<JObject> change)
+    static GameRun Prepared(Action<JObject> change) => WithProfile(p =>
     {
-        var dialogues = Enumerable.Repeat(true, 29).ToArray();
-        dialogues[3] = dialogues[7] = false;
-        var profile = new JObject
-        {
-            ["userName"] = "Player", ["id"] = 1, ["mainMood"] = 0.5, ["upgrades"] = new JArray(), ["minCost"] = 0, ["money"] = 0, ["tip"] = 0,
-            ["days"] = 2, ["cafeClass"] = 0, ["qualification"] = 1, ["dayTime"] = 60,
-            ["tutorialComplete"] = new JArray(true, false, false), ["dialogueComplete"] = new JArray(dialogues),
-            ["lastBoughtAutomats"] = new JArray(), ["gameVersion"] = 1.0, ["Scores"] = new JArray(),
-            ["volumeOptions"] = new JObject { ["soundVolume"] = 0.5, ["musicVolume"] = 0.35 },
-        };
-        Own(profile, 0);
-        change(profile);
-        return WithProfile(profile);
-    }
-
-    /// <summary>A second run that starts from the same saved state, so that it replays the same draws.</summary>
-    static GameRun Copy(GameRun run)
-    {
-        var copy = new GameRun();
-        foreach (var file in Directory.GetFiles(run.DataPath, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(copy.DataPath, Path.GetRelativePath(run.DataPath, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        return copy;
-    }
-
+        p["days"] = 2;
+        p["qualification"] = 1;
+        p["tutorialComplete"][0] = true;
+        p["dialogueComplete"] = new JArray(Enumerable.Range(0, 29).Select(i => i != 3 && i != 7));
+        change(p);
+    });
 }

@@ -16,9 +16,12 @@ public sealed class GameRun
 
     public string Culture { get; set; } = "en_US.UTF-8";
 
+    /// <summary>The folder of the program to start; a test may point it at a changed copy.</summary>
+    public string ProgramFolder { get; set; } = AppContext.BaseDirectory;
+
     public string Play(params string[] commands)
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+        var start = new ProcessStartInfo("dotnet", Path.Combine(ProgramFolder, "Player.dll"))
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -36,24 +39,64 @@ public sealed class GameRun
             process.StandardInput.WriteLine(command);
         process.StandardInput.Close();
         if (!process.WaitForExit(120000))
-            process.Kill();
+        {
+            process.Kill(true);
+            throw new TimeoutException("the player did not end: " + string.Join(" / ", commands));
+        }
         return output.Result + error.Result;
     }
 
-    /// <summary>A run whose intro was played before, starting from the given saved profile.</summary>
-    public static GameRun WithProfile(JObject profile)
+    /// <summary>Commands from single commands and arrays of them.</summary>
+    public static string[] Cmds(params object[] parts) => parts.SelectMany(x => x as string[] ?? new[] { (string)x }).ToArray();
+
+    /// <summary>The profile the game saves on a first start (with id 1).</summary>
+    public static JObject NewProfile() => new JObject
+    {
+        ["userName"] = "Player", ["id"] = 1, ["mainMood"] = 0.5,
+        ["items"] = new JObject
+        {
+            ["food"] = new JArray(1), ["cream"] = new JArray(), ["coffee"] = new JArray(), ["iceCream"] = new JArray(),
+            ["soda"] = new JArray(), ["popcorn"] = new JArray(), ["machines"] = new JArray(0),
+        },
+        ["upgrades"] = new JArray(), ["minCost"] = 0, ["money"] = 0, ["tip"] = 0, ["days"] = 1, ["cafeClass"] = 0, ["qualification"] = 0,
+        ["dayTime"] = 60, ["tutorialComplete"] = new JArray(false, false, false), ["dialogueComplete"] = new JArray(new bool[29]),
+        ["lastBoughtAutomats"] = new JArray(), ["gameVersion"] = 1.0, ["Scores"] = new JArray(),
+        ["volumeOptions"] = new JObject { ["soundVolume"] = 0.5, ["musicVolume"] = 0.35 },
+    };
+
+    /// <summary>A run whose intro was played before, starting from a new profile that `change` adjusts.</summary>
+    public static GameRun WithProfile(Action<JObject> change)
     {
         var run = new GameRun();
-        var folder = Path.Combine(run.DataPath, "Configs/UserProfiles");
-        Directory.CreateDirectory(folder);
+        var profile = NewProfile();
+        change(profile);
+        Directory.CreateDirectory(Path.Combine(run.DataPath, "Configs/UserProfiles"));
         File.WriteAllText(Path.Combine(run.DataPath, "PlayerPrefs.json"), "{\"IntroPlayed\":1,\"FirstLaunch\":1}");
-        File.WriteAllText(Path.Combine(folder, "1.json"), profile.ToString());
+        File.WriteAllText(Path.Combine(run.DataPath, "Configs/UserProfiles/1.json"), profile.ToString());
         return run;
     }
 
-    public static string ProfileFile(GameRun run) => Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single();
+    static string ProfileFile(GameRun run) => Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json").Single();
 
     public static JObject Profile(GameRun run) => JObject.Parse(File.ReadAllText(ProfileFile(run)));
+
+    /// <summary>Changes the run's saved profile in place.</summary>
+    public static void EditProfile(GameRun run, Action<JObject> change)
+    {
+        var profile = Profile(run);
+        change(profile);
+        File.WriteAllText(ProfileFile(run), profile.ToString());
+    }
+
+    public static void CopyTree(string from, string to)
+    {
+        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
 
     /// <summary>The output of each `show`, in order.</summary>
     public static List<string> Shows(string output) => Regex.Split(output, "(?m)^(?=scene )").Skip(1).ToList();

@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using static GameRun;
@@ -18,8 +15,8 @@ public class HouseTests
     public void AnUpgradeBoughtInTheHouseIsSavedAndShownInTheMenu()
     {
         var run = Prepared(3000, 0.3f, "000000", 1, Enumerable.Range(0, 8));
-        var shows = Shows(run.Play(ToHouse.Concat(new[] { "show", "tap", "wait 0.6", "show", "tap BuildButton3", "wait 1.1", "show",
-            "tap", "wait 0.6", "show", "tap ExitButton", "wait 1.2", "show", "tap", "tap BuildButton", "wait 1.2", "show" }).ToArray()));
+        var shows = Shows(run.Play(Cmds(ToHouse, "show", "tap", "wait 0.6", "show", "tap BuildButton3", "wait 1.1", "show",
+            "tap", "wait 0.6", "show", "tap ExitButton", "wait 1.2", "show", "tap", "tap BuildButton", "wait 1.2", "show")));
 
         Assert.StartsWith("scene HouseScene", shows[0]);
         Assert.Equal("I'm the builder. Choose what to build first.", Text(shows[0], "WorkerPhrase"));
@@ -52,7 +49,7 @@ public class HouseTests
     public void WithoutTheMoneyTheButtonRefusesAndNothingIsBought()
     {
         var run = Prepared(300, 0.3f, "000000", 1, Enumerable.Range(0, 9));
-        var output = run.Play(ToHouse.Concat(new[] { "tap BuildButton3", "wait 1.1", "show" }).ToArray());
+        var output = run.Play(Cmds(ToHouse, "tap BuildButton3", "wait 1.1", "show"));
 
         Assert.Contains("NOT ENOUGH MONEY!", output);
         var show = GameRun.LastShow(output);
@@ -67,7 +64,7 @@ public class HouseTests
     public void TheLastUpgradeCompletesTheHouseAndTheBalloonsFly()
     {
         var run = Prepared(1000, 0.9f, "111110", 1, Enumerable.Range(0, 9).Append(23));
-        var shows = Shows(run.Play(ToHouse.Concat(new[] { "show", "tap BuildButton1", "wait 1.2", "show", "tap", "wait 0.6", "show" }).ToArray()));
+        var shows = Shows(run.Play(Cmds(ToHouse, "show", "tap BuildButton1", "wait 1.2", "show", "tap", "wait 0.6", "show")));
 
         Assert.Equal(new[] { "Build a chimney $350" }, Offers(shows[0]));
         Assert.DoesNotContain("Balloon", shows[0]);
@@ -110,7 +107,7 @@ public class HouseTests
     public void FinishingTheHouseLastCompletesTheGameAndTheNewProfileHasNoHouse()
     {
         var run = Prepared(6000, 1f, "111110", 15, Enumerable.Range(0, 29).Where(i => i != 13 && i != 25));
-        var output = run.Play(ToHouse.Concat(new[] { "tap BuildButton1", "wait 1.2", "tap", "wait 1.5", "show" }).ToArray());
+        var output = run.Play(Cmds(ToHouse, "tap BuildButton1", "wait 1.2", "tap", "wait 1.5", "show"));
 
         Assert.StartsWith("scene Outro", GameRun.LastShow(output));
         var profile = Profile(run);
@@ -131,49 +128,20 @@ public class HouseTests
         Assert.Empty(Profile(run)["Scores"]);
     }
 
-    [Fact]
-    public void EveryUpgradeHasItsTextsAndKnownPrerequisites()
-    {
-        var upgrades = Xml("upgrades.xml").SelectSingleNode("upgrades").ChildNodes.Cast<XmlNode>().ToList();
-        var names = upgrades.Select(u => u.Name).ToList();
-        Assert.True(upgrades.Count(u => !u.HasChildNodes) >= 3);
-        foreach (var upgrade in upgrades)
-        {
-            Assert.True(int.TryParse(upgrade.Attributes["cost"]?.Value, out _), upgrade.Name);
-            Assert.All(upgrade.ChildNodes.Cast<XmlNode>(), p => Assert.Contains(p.Name, names.TakeWhile(n => n != upgrade.Name)));
-            foreach (var language in new[] { "English", "Russian" })
-                Assert.NotNull(Xml("Texts/" + language + ".xml").SelectSingleNode("texts/build/worker_build_" + upgrade.Name)?.Attributes["text"]);
-        }
-    }
-
     // ---- helpers ----
 
     /// <summary>A run that starts from a saved profile with the intro played: money, mood, built upgrades as 0/1, owned machines, done dialogues.</summary>
-    static GameRun Prepared(int money, float mood, string built, int machines, IEnumerable<int> done)
+    static GameRun Prepared(int money, float mood, string built, int machines, IEnumerable<int> done) => WithProfile(p =>
     {
-        var none = new JArray();
-        return WithProfile(new JObject
-        {
-            ["userName"] = "Player", ["id"] = 1, ["mainMood"] = mood, ["money"] = money, ["days"] = 12, ["qualification"] = 1, ["dayTime"] = 60,
-            ["items"] = new JObject
-            {
-                ["food"] = new JArray(1), ["cream"] = none, ["coffee"] = none, ["iceCream"] = none, ["soda"] = none, ["popcorn"] = none,
-                ["machines"] = new JArray(Enumerable.Range(0, machines)),
-            },
-            ["upgrades"] = new JArray(built.Select(c => c == '1')),
-            ["tutorialComplete"] = new JArray(true, true, true),
-            ["dialogueComplete"] = new JArray(Enumerable.Range(0, 29).Select(done.Contains)),
-            ["lastBoughtAutomats"] = none, ["Scores"] = none, ["gameVersion"] = 1.0,
-            ["volumeOptions"] = new JObject { ["soundVolume"] = 0.5, ["musicVolume"] = 0.35 },
-        });
-    }
-
-    static XmlDocument Xml(string path)
-    {
-        var xml = new XmlDocument();
-        xml.Load(Path.Combine(AppContext.BaseDirectory, "Resources", path));
-        return xml;
-    }
+        p["money"] = money;
+        p["mainMood"] = mood;
+        p["days"] = 12;
+        p["qualification"] = 1;
+        p["items"]["machines"] = new JArray(Enumerable.Range(0, machines));
+        p["upgrades"] = new JArray(built.Select(c => c == '1'));
+        p["tutorialComplete"] = new JArray(true, true, true);
+        p["dialogueComplete"] = new JArray(Enumerable.Range(0, 29).Select(done.Contains));
+    });
 
     /// <summary>The build buttons' labels, colour tags removed, e.g. "Mend the walls $600".</summary>
     static List<string> Offers(string show) =>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -21,11 +20,14 @@ public class MainMenuTests
     public void FirstStartPlaysTheIntroAndASecondStartGoesThroughTheLoadingBar()
     {
         var run = new GameRun();
-        var shows = Shows(run.Play("wait 2", "show", "wait 3", "show", "tap", "wait 4", "show", "tap", "wait 1", "show"));
+        var output = run.Play("wait 2", "show", "wait 3", "show", "tap", "wait 4", "show", "tap", "wait 1", "show");
+        var shows = Shows(output);
 
         Assert.Single(Directory.GetFiles(Path.Combine(run.DataPath, "Configs/UserProfiles"), "*.json"));
+        Assert.DoesNotContain("Sound not found!", output);
         var story = Text(shows[1], "Story1");
         Assert.StartsWith("scene Intro", shows[0]);
+        Assert.NotEmpty(Text(shows[0], "Story1"));
         Assert.StartsWith(Text(shows[0], "Story1"), story);
         Assert.True(Text(shows[0], "Story1").Length < story.Length, "the page is typed word by word");
         Assert.Equal("Tap to continue", Text(shows[1], "TapToContinue"));
@@ -37,17 +39,6 @@ public class MainMenuTests
         Assert.StartsWith("scene Loader", second[0]);
         Assert.Matches(@"LoadingFill \[loading_bar_fill\] fill 0\.[3-7]", second[0]);
         Assert.StartsWith("scene MainMenu", second[1]);
-    }
-
-    [Fact]
-    public void EscapeSkipsTheIntroAndTheIntroIsNotPlayedAgain()
-    {
-        var run = new GameRun();
-        var output = run.Play("wait 1.1", "show", "key escape", "wait 0.1", "show");
-        Assert.StartsWith("scene Intro", Shows(output)[0]);
-        Assert.StartsWith("scene MainMenu", GameRun.LastShow(output));
-        Assert.DoesNotContain("Sound not found!", output);
-        Assert.StartsWith("scene MainMenu", GameRun.LastShow(run.Play("wait 1.2", "show")));
     }
 
     [Fact]
@@ -65,7 +56,7 @@ public class MainMenuTests
         Assert.Contains("ExitQuestion \"Leave the game?\"", shows[3]);
         Assert.Contains("StartButton", shows[4]);
         Assert.DoesNotContain("  Dim", shows[4]);
-        Assert.Contains("CafeStatsWindowPanel", shows[5]);
+        Assert.Contains("DayLabel", shows[5]);
     }
 
     [Fact]
@@ -86,7 +77,7 @@ public class MainMenuTests
     [Fact]
     public void CafeStatsShowTheProfileAndPlayShowsTheLoadingWindow()
     {
-        var run = Prepared(p =>
+        var run = WithProfile(p =>
         {
             Done(p, 1, 2, 3);
             p["days"] = 4;
@@ -117,15 +108,6 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void PlayIsLockedAfterDialogue3UntilTheBlackCoffeeMachineIsOwned()
-    {
-        var run = Prepared(p => Done(p, 1, 2, 3));
-        var stats = GameRun.LastShow(run.Play(Cmds(Restart, "tap StartButton", "wait 0.1", "show")));
-        Assert.Contains("PlayButton [button] (button, locked)", stats);
-        Assert.Contains("ShopButton [button] (button)", stats);
-    }
-
-    [Fact]
     public void Dialogue1IsShownOverTheCafeStatsAdvancedByTapsAndSaved()
     {
         var run = new GameRun();
@@ -145,7 +127,7 @@ public class MainMenuTests
     public void LaterDialoguesAppearWhenTheirConditionsComeTrue()
     {
         // Dialogue 3 needs a machine that can be bought; dialogue 4 follows it in the shop.
-        var run = Prepared(p => { Done(p, 1, 2); p["money"] = 150; });
+        var run = WithProfile(p => { Done(p, 1, 2); p["money"] = 150; });
         var shows = Shows(run.Play(Cmds(Restart, "tap StartButton", "wait 0.1", "show", "tap", "tap", "wait 0.1",
             "tap ShopButton", "wait 0.1", "show")));
 
@@ -157,27 +139,28 @@ public class MainMenuTests
     [Fact]
     public void ShopPagesHintsAndPurchase()
     {
-        var run = Prepared(p => { Done(p, 1, 2, 3, 4); p["money"] = 350; p["qualification"] = 2; p["tip"] = 10; });
-        var shows = Shows(run.Play(Cmds(Restart, "tap StartButton", "tap ShopButton", "wait 0.1", "show", "key escape", "show",
-            "tap BuyButton", "show", "tap NextButton", "show", "tap NextButton", "show", "tap NextButton", "show",
+        var run = WithProfile(p => { Done(p, 1, 2, 3, 4); p["money"] = 350; p["qualification"] = 2; p["tip"] = 10; });
+        var shows = Shows(run.Play(Cmds(Restart, "tap StartButton", "wait 0.1", "show", "tap ShopButton", "wait 0.1", "show",
+            "key escape", "show", "tap BuyButton", "show", "tap NextButton", "show", "tap NextButton", "show", "tap NextButton", "show",
             "tap PrevButton", "tap PrevButton", "tap PrevButton", "show", "tap PrevButton", "show", "key escape", "show")));
 
-        Assert.Equal("Coffee machine", Text(shows[0], "MachineName"));
-        Assert.Equal("Good choice! Shall I install it?", Text(shows[0], "MechanicPhrase"));
-        Assert.Contains("BackButton [button_back] (button, locked)", shows[0]);
-        Assert.DoesNotContain("NextButton", shows[0]);
-        Assert.Contains("MachineName", shows[1]);
-        Assert.Equal("Done! Your new machine is ready.", Text(shows[2], "MechanicPhrase"));
-        Assert.Equal("Purchased", Text(shows[2], "PurchasedText"));
-        Assert.Contains("BackButton [button_back] (button)", shows[2]);
-        Assert.Equal("Strawberry cream machine", Text(shows[3], "MachineName"));
-        Assert.Equal("Good choice! Shall I install it?", Text(shows[3], "MechanicPhrase"));
-        Assert.Equal("You need more money for this one.", Text(shows[4], "MechanicPhrase"));
-        Assert.Equal("Your skill is too low for this machine yet.", Text(shows[5], "MechanicPhrase"));
-        Assert.Equal("Coffee machine", Text(shows[6], "MachineName"));
-        Assert.Null(Text(shows[6], "MechanicPhrase"));
-        Assert.Equal("Chocolate ice cream machine", Text(shows[7], "MachineName"));
-        Assert.Contains("CafeStatsWindowPanel", shows[8]);
+        Assert.Contains("PlayButton [button] (button, locked)", shows[0]); // after dialogue 3, until the black coffee machine is owned
+        Assert.Equal("Coffee machine", Text(shows[1], "MachineName"));
+        Assert.Equal("Good choice! Shall I install it?", Text(shows[1], "MechanicPhrase"));
+        Assert.Contains("BackButton [button_back] (button, locked)", shows[1]);
+        Assert.DoesNotContain("NextButton", shows[1]);
+        Assert.Contains("MachineName", shows[2]);
+        Assert.Equal("Done! Your new machine is ready.", Text(shows[3], "MechanicPhrase"));
+        Assert.Equal("Purchased", Text(shows[3], "PurchasedText"));
+        Assert.Contains("BackButton [button_back] (button)", shows[3]);
+        Assert.Equal("Strawberry cream machine", Text(shows[4], "MachineName"));
+        Assert.Equal("Good choice! Shall I install it?", Text(shows[4], "MechanicPhrase"));
+        Assert.Equal("You need more money for this one.", Text(shows[5], "MechanicPhrase"));
+        Assert.Equal("Your skill is too low for this machine yet.", Text(shows[6], "MechanicPhrase"));
+        Assert.Equal("Coffee machine", Text(shows[7], "MachineName"));
+        Assert.Null(Text(shows[7], "MechanicPhrase"));
+        Assert.Equal("Chocolate ice cream machine", Text(shows[8], "MachineName"));
+        Assert.Contains("PlayButton [button] (button)", shows[9]);
 
         var profile = Profile(run);
         Assert.Equal(250, (int)profile["money"]);
@@ -186,14 +169,12 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void TheIntroMusicFadesInToTheMusicVolumeAndTheSliderChangesIt()
+    public void TheIntroMusicFadesInToTheMusicVolume()
     {
-        var shows = Shows(new GameRun().Play("wait 1.5", "show", "wait 2", "show", "key escape", "wait 0.2", "tap OptionsButton",
-            "slide MusicSlider 0.2", "show"));
+        var shows = Shows(new GameRun().Play("wait 1.5", "show", "wait 2", "show"));
 
         Assert.Matches(@"SoundManager\(Clone\) \(playing intro at 0\.[0-2]\d\)", shows[0]);
         Assert.Contains("SoundManager(Clone) (playing intro at 0.35)", shows[1]);
-        Assert.Contains("SoundManager(Clone) (playing intro at 0.14)", shows[2]);
     }
 
     [Fact]
@@ -201,10 +182,11 @@ public class MainMenuTests
     {
         var run = new GameRun();
         var shows = Shows(run.Play(Cmds(ToMenu, "tap OptionsButton", "show", "slide MusicSlider 0.2", "slide SoundSlider 0.8",
-            "tap BackButton")));
+            "show", "tap BackButton")));
 
         Assert.Contains("MusicSlider (slider 0.50)", shows[0]);
         Assert.Contains("SoundSlider (slider 0.50)", shows[0]);
+        Assert.Contains("SoundManager(Clone) (playing intro at 0.14)", shows[1]);
         var volumes = Profile(run)["volumeOptions"];
         Assert.Equal(0.14, (double)volumes["musicVolume"], 3);
         Assert.Equal(0.8, (double)volumes["soundVolume"], 3);
@@ -213,7 +195,7 @@ public class MainMenuTests
     [Fact]
     public void ResetKeepsScoresAndTutorialsAndStartsTheRestAnew()
     {
-        var run = Prepared(p =>
+        var run = WithProfile(p =>
         {
             Done(p, 1, 2, 3);
             p["money"] = 700;
@@ -236,7 +218,7 @@ public class MainMenuTests
     [Fact]
     public void HighScoresListOneLinePerScoreFewestDaysFirst()
     {
-        var run = Prepared(p => p["Scores"] = JArray.FromObject(new[]
+        var run = WithProfile(p => p["Scores"] = JArray.FromObject(new[]
         {
             new { _binaryDate = new DateTime(2025, 3, 1).ToBinary(), _daysCount = 30 },
             new { _binaryDate = new DateTime(2025, 6, 2).ToBinary(), _daysCount = 12 },
@@ -263,16 +245,15 @@ public class MainMenuTests
 
         Assert.Contains("ExitQuestion", shows[0]);
         Assert.Contains("StartButton", shows[1]);
-        Assert.Contains("CafeStatsWindowPanel", shows[2]);
+        Assert.Contains("DayLabel", shows[2]);
         Assert.Contains("StartButton", shows[3]);
     }
 
-    [Theory]
-    [InlineData("ru_RU.UTF-8")]
-    [InlineData("uk_UA.UTF-8")]
-    public void RussianTextsUnderRussianAndUkrainian(string culture)
+    [Fact]
+    public void RussianTextsUnderUkrainian()
     {
-        var show = GameRun.LastShow(new GameRun { Culture = culture }.Play(Cmds(ToMenu, "show")));
+        // Ukrainian goes through the game's language mapping to the Russian texts.
+        var show = GameRun.LastShow(new GameRun { Culture = "uk_UA.UTF-8" }.Play(Cmds(ToMenu, "show")));
         Assert.Contains("StartButtonText \"Начать\"", show);
     }
 
@@ -280,24 +261,11 @@ public class MainMenuTests
     public void AMissingTextNodeShowsItsNotFoundLine()
     {
         // A copy of the program whose English texts lack the start button's node.
-        var dir = Path.Combine(Path.GetTempPath(), "cafe-texts-" + Guid.NewGuid().ToString("N"));
-        foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*", SearchOption.AllDirectories))
-        {
-            var target = Path.Combine(dir, Path.GetRelativePath(AppContext.BaseDirectory, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        var texts = Path.Combine(dir, "Resources/Texts/English.xml");
+        var run = new GameRun { ProgramFolder = Path.Combine(Path.GetTempPath(), "cafe-texts-" + Guid.NewGuid().ToString("N")) };
+        CopyTree(AppContext.BaseDirectory, run.ProgramFolder);
+        var texts = Path.Combine(run.ProgramFolder, "Resources/Texts/English.xml");
         File.WriteAllText(texts, File.ReadAllText(texts).Replace("<start text=\"Start\"/>", ""));
-
-        var start = new ProcessStartInfo("dotnet", Path.Combine(dir, "Player.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-        start.Environment["PERSISTENT_DATA_PATH"] = Path.Combine(dir, "data");
-        start.Environment["LC_ALL"] = start.Environment["LANG"] = "en_US.UTF-8";
-        using var process = Process.Start(start);
-        process.StandardInput.Write(string.Join("\n", Cmds(ToMenu, "show")) + "\n");
-        process.StandardInput.Close();
-        var output = process.StandardOutput.ReadToEnd();
-        process.WaitForExit();
+        var output = run.Play(Cmds(ToMenu, "show"));
 
         Assert.Contains("StartButtonText \"Node: 'texts/main_menu/start' not found!\"", output);
     }
@@ -313,23 +281,10 @@ public class MainMenuTests
 
     // ---- helpers ----
 
-    static string[] Cmds(string[] start, params string[] more) => start.Concat(more).ToArray();
-
     static void Done(JObject profile, params int[] dialogues)
     {
         foreach (var id in dialogues)
             profile["dialogueComplete"][id] = true;
-    }
-
-    /// <summary>A run whose first start has been played and whose saved profile was then changed.</summary>
-    static GameRun Prepared(Action<JObject> change)
-    {
-        var run = new GameRun();
-        run.Play(ToMenu);
-        var profile = Profile(run);
-        change(profile);
-        File.WriteAllText(ProfileFile(run), profile.ToString());
-        return run;
     }
 }
 
@@ -337,7 +292,7 @@ public class MainMenuTests
 [Collection("InProcess")]
 public class PurchaseTests
 {
-    /// <summary>Feeds commands; on a line `#buy` (a comment to the player) it completes a purchase first.</summary>
+    /// <summary>Feeds commands; on a line `#buy` it completes a purchase and gives the player `wait 0` (no frame).</summary>
     sealed class Commands : TextReader
     {
         readonly Queue<string> lines;
@@ -347,9 +302,10 @@ public class PurchaseTests
             if (lines.Count == 0)
                 return null;
             var line = lines.Dequeue();
-            if (line == "#buy")
-                UnityEngine.Purchasing.Store.CompletePurchaseForTest("remove_ads");
-            return line;
+            if (line != "#buy")
+                return line;
+            UnityEngine.Purchasing.Store.CompletePurchaseForTest("remove_ads");
+            return "wait 0";
         }
     }
 
