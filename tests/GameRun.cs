@@ -109,11 +109,7 @@ public sealed class GameRun
     }
 
     /// <summary>The text after the last `show` in the output.</summary>
-    public static string LastShow(string output)
-    {
-        var i = output.LastIndexOf("scene ", StringComparison.Ordinal);
-        return i < 0 ? "" : output.Substring(i);
-    }
+    public static string LastShow(string output) => Shows(output).LastOrDefault() ?? "";
 }
 
 /// <summary>

@@ -215,7 +215,6 @@ namespace UnityEngine
 
             foreach (var d in s_Destroy.ToArray())
                 if (Time.time >= d.due - 1e-4f) { s_Destroy.Remove(d); DestroyNow(d.obj); }
-            s_Keys.Clear(); s_Taps.Clear(); s_AnyKey = false;
         }
 
         static void Run(string message)
