@@ -9,9 +9,9 @@ public class Ballons : MonoBehaviour
         //создание воздушных шаров на старте
         for (int i = 0; i <= ballonsAmount; i++)
         {
-            // The int overload of Random.Range excludes its upper bound, so the last prefab is
-            // never chosen; the <= loop creates ballonsAmount + 1 balloons.
-            Instantiate(ballons[Random.Range(0, ballons.Length - 1)], transform);
+            // The int overload of Random.Range excludes its upper bound, so every prefab can be
+            // chosen; the <= loop creates ballonsAmount + 1 balloons.
+            Instantiate(ballons[Random.Range(0, ballons.Length)], transform);
         }
     }
 }

@@ -139,6 +139,8 @@ public class MoodController : MonoBehaviour
 
             // The state advances after the remaining fraction of its time has passed.
             yield return new WaitForSeconds(time * moodTime);
+            if (isStopped)
+                yield break;
             mood++;
 
             // While a next state exists the icon is updated and decay continues. Otherwise the

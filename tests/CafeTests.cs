@@ -24,6 +24,7 @@ public class CafeTests
         Assert.Equal(0, Clouds(shows[0]));
         Assert.Equal(1, Clouds(shows[1]));
         Assert.Equal(2, Clouds(shows[2]));
+        Assert.Matches(@"Customer\(Clone\) \[customer_\w+\]", shows[1]);
         Assert.Equal(2, Clouds(shows[3]));
         Assert.All(new[] { 1, 2 }, n => Assert.Equal(3, Order(shows[3], n).Count(x => x.StartsWith("cracker") || x.StartsWith("jelly"))));
 
@@ -132,7 +133,7 @@ public class CafeTests
         var tip = Money(Text(shows[1], "TipText"));
         Assert.Equal("$" + (16 + tip), Text(shows[1], "OrderMoneyText")); // (int)((4 + 5 + 6) × 1.13) + tip
         Assert.Equal("$" + (16 + tip), Text(shows[1], "MoneyText"));
-        Assert.DoesNotContain("(Clone)", shows[1].Substring(0, shows[1].IndexOf("  Cloud", StringComparison.Ordinal)));
+        Assert.DoesNotContain("(Clone)", shows[1].Substring(0, shows[1].IndexOf("  Customer(Clone)", StringComparison.Ordinal)));
     }
 
     [Fact]
@@ -175,6 +176,17 @@ public class CafeTests
         Assert.Equal("$0", Text(shows.Last(), "TotalValue"));
         Assert.Equal("0 of 1", Text(shows.Last(), "CustomersValue"));
         Assert.Equal("Awful service", Text(shows.Last(), "ServiceValue"));
+    }
+
+    [Fact]
+    public void ACustomerServedJustBeforeTheirMoodStepsDownIsCountedAsServed()
+    {
+        // This seed's first customer wants waffle, pink and chocolate and would step down to Awful at about 54.5 s.
+        var shows = Shows(Prepared(p => p["dayTime"] = 6).Play(Cmds(ToCafe, "wait 54.2", "tap WaffleCrackers", "tap PinkJelly",
+            "tap ChocolateCrackers", "tap Cloud", "wait 1", "show", "wait 10", "show")));
+        Assert.Equal("Bad", Text(shows[0], "ServiceText"));
+        Assert.Equal("1 of 1", Text(shows[1], "CustomersValue"));
+        Assert.Equal("Bad service", Text(shows[1], "ServiceValue"));
     }
 
     [Fact]

@@ -69,6 +69,7 @@ public class HouseTests
         Assert.Equal(new[] { "Build a chimney $350" }, Offers(shows[0]));
         Assert.DoesNotContain("Balloon", shows[0]);
         Assert.Contains("BalloonRed(Clone) [balloon_red]", shows[1]);
+        Assert.Contains("BalloonYellow(Clone) [balloon_yellow]", shows[1]); // the last prefab can be chosen
         Assert.Equal(5, Regex.Matches(shows[1], @"Balloon\w+\(Clone\)").Count);
         Assert.Equal("The house is finished! It looks wonderful.", Text(shows[1], "WorkerPhrase"));
         Assert.DoesNotContain("BuildButton1", shows[2]);

@@ -146,6 +146,7 @@ public class MainMenuTests
 
         Assert.Contains("PlayButton [button] (button, locked)", shows[0]); // after dialogue 3, until the black coffee machine is owned
         Assert.Equal("Coffee machine", Text(shows[1], "MachineName"));
+        Assert.Contains("MachinePreview [machine_CoffeeMachineBlack]", shows[1]);
         Assert.Equal("Good choice! Shall I install it?", Text(shows[1], "MechanicPhrase"));
         Assert.Contains("BackButton [button_back] (button, locked)", shows[1]);
         Assert.DoesNotContain("NextButton", shows[1]);
