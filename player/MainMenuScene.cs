@@ -21,7 +21,7 @@ namespace Player
                 Kit.Add<CloudFly>(cloud);
                 cloudPrefabs.Add(cloud.transform);
             }
-            Kit.Add<Clouds>(Kit.Obj("Sky"), ("clouds", cloudPrefabs.ToArray()), ("cloudsAmount", 3));
+            Kit.Add<Clouds>(Kit.Obj("Sky"), ("clouds", cloudPrefabs.ToArray()), ("cloudsAmount", 4));
 
             var menu = Kit.Ui("MenuUI");
             Kit.Add<UIController>(controller, ("_menuUI", menu));

@@ -7,10 +7,10 @@ public class Ballons : MonoBehaviour
     public void BallonsStart()
     {
         //создание воздушных шаров на старте
-        for (int i = 0; i <= ballonsAmount; i++)
+        for (int i = 0; i < ballonsAmount; i++)
         {
             // The int overload of Random.Range excludes its upper bound, so every prefab can be
-            // chosen; the <= loop creates ballonsAmount + 1 balloons.
+            // chosen.
             Instantiate(ballons[Random.Range(0, ballons.Length)], transform);
         }
     }

@@ -9,11 +9,11 @@ public class Clouds : MonoBehaviour
     void Start()
     {
         //Создаются облака в установленном диапазоне
-        for (int i = 0; i <= cloudsAmount; i++)
+        for (int i = 0; i < cloudsAmount; i++)
         {
-            // The int overload of Random.Range excludes the last prefab, and the <= loop creates
-            // cloudsAmount + 1 clouds.
-            Instantiate(clouds[Random.Range(0, clouds.Length - 1)], transform);
+            // The int overload of Random.Range excludes its upper bound, so every prefab can be
+            // chosen.
+            Instantiate(clouds[Random.Range(0, clouds.Length)], transform);
         }
     }
 }

@@ -77,6 +77,8 @@ public class DialogueCharacter : MonoBehaviour
 
     public void SetFadeState(CharacterState characterState)
     {
+        // An invisible character is inactive, and the fade's coroutine needs it active.
+        gameObject.SetActive(true);
         StartCoroutine(Fade(characterState));
     }
 

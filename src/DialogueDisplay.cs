@@ -108,13 +108,17 @@ public class DialogueDisplay : MonoBehaviour
                 if (condition.Value.Invoke())
                 {
                     // Dialogues 2, 28 and 24 are shown in static mode, where taps do not advance
-                    // them; 2 and 28 are marked complete as soon as they appear.
+                    // them; 2 and 28 are marked complete as soon as they appear. Any other
+                    // dialogue leaves static mode.
                     if (condition.Key == 24)
                     {
                         isStatic = true;
                     } else if (condition.Key == 2 || condition.Key == 28)
                     {
                         SetStatic(condition.Key);
+                    } else
+                    {
+                        isStatic = false;
                     }
                     // The loop keeps going after a match, so several true conditions in one frame
                     // each call ShowDialogue and the last one stays shown.

@@ -20,7 +20,7 @@ public static class DialogueManager
 
     /// <summary>
     /// Main menu conditions. Dialogues 15/26 and 16/27 exclude each other through their completion
-    /// flags, so only one of each pair is shown.
+    /// flags, so only one of each pair is shown, and 24 follows either one of each pair.
     /// </summary>
     private static readonly Dictionary<int, Func<bool>> menuDialoguesConditions = new Dictionary<int, Func<bool>>
     {
@@ -67,10 +67,10 @@ public static class DialogueManager
             && GlobalGameController.instance.GetQualification() == 14 },
         {23, () => DefaultNoPlotCondition(23, GlobalGameController.mainMenuSceneName)
             && GlobalGameController.instance.IsSomethingBuilt() },
-        {24, () => dialogueComplete[15]
-            && dialogueComplete[16]
-            && dialogueComplete[26]
-            && dialogueComplete[27]
+        {24, () => (dialogueComplete[15]
+            || dialogueComplete[26])
+            && (dialogueComplete[16]
+            || dialogueComplete[27])
             && GlobalGameController.instance.GetMoney()
                 < GlobalGameController.instance.GetFinalMoneyTarget() },
         {25, () => DefaultNoPlotCondition(25, GlobalGameController.mainMenuSceneName)

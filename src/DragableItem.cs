@@ -26,7 +26,7 @@ public class DragableItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     /// </summary>
     public void ChangeParent(DropZone parent, Vector3 newPosition)
     {
-        if (parentDropZone != null || parent == null)
+        if (parentDropZone != null)
         {
             parentDropZone.SetChild(null);
         }

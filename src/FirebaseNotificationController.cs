@@ -11,7 +11,12 @@ public class FirebaseNotificationController : MonoBehaviour
         // inside it.
         Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
         {
-            // Result throws if the check task faulted.
+            // Result throws if the check task faulted, so a fault is logged here instead.
+            if (task.IsFaulted)
+            {
+                Debug.LogError(task.Exception);
+                return;
+            }
             var dependencyStatus = task.Result;
             if (dependencyStatus == Firebase.DependencyStatus.Available)
             {

@@ -104,6 +104,7 @@ public class GlobalGameController : MonoBehaviour
         }
 		else if (instance != this) {
 			Destroy(this.gameObject);
+			return;
 		}
 		Load();
 	}
@@ -113,9 +114,9 @@ public class GlobalGameController : MonoBehaviour
 			MainMenuInit();
 			if (PlayerPrefs.GetString("PreviousScene") == cafeSceneName) {
 				if(isDayComplete){
+                    data.lastBoughtAutomats.Clear();
 					dataFile.SaveData(data);
 
-                    data.lastBoughtAutomats.Clear();
                     isDayComplete = false;
 				}
 			}
@@ -148,6 +149,7 @@ public class GlobalGameController : MonoBehaviour
 
     public void CreateProfile (string profileName) {
 		dataFile = UserProfileManager.CreateProfile();
+		UserProfileManager.RenameProfile(dataFile.id, profileName);
 		SelectProfile();
 	}
 

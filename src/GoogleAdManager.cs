@@ -39,6 +39,9 @@ public static class GoogleAdManager
 
     static void Ad_OnAdClosed(System.Object sender, System.EventArgs e)
     {
+        // The closed ad is released before the next one is made.
+        ad.OnAdClosed -= Ad_OnAdClosed;
+        ad.Destroy();
         RequestAds();
     }
     

@@ -251,10 +251,12 @@ public class HouseController : MonoBehaviour
 
     /// <summary>
     /// Cheapest price among the first three available upgrades, the ones that have buttons; 0 when
-    /// nothing is left. Example: costs 300, 150, 500, 90 give 150.
+    /// nothing is left. Example: costs 300, 150, 500, 90 give 150. The list is rebuilt first, so an
+    /// upgrade just bought is left out and the ones it unlocks are counted.
     /// </summary>
     private int MinCostUpgrade()
     {
+        AvailableUpgrades();
         if (avalibleUpgrades.Count == 0)
             return 0;
 
@@ -487,7 +489,9 @@ public class HouseController : MonoBehaviour
                 Debug.Log("NOT ENOUGH MONEY!");
             }
         }
-        catch
+        // The offline path is only for a scene run without the global controller; any other
+        // exception is not caught, so a purchase is never made twice.
+        catch (System.Exception) when (!GlobalGameController.instance)
         {
             if (money >= upgradeCost[avalibleUpgrades[button]])
             {
@@ -513,9 +517,8 @@ public class HouseController : MonoBehaviour
 
     private void BuildButtonTutorFx(bool disableAll = false)
     {
-        // Indexes avalibleUpgrades for every button slot, so fewer than three available upgrades
-        // throws here.
-        for (int i = 0; i <= buildButtons.Length - 1; i++)
+        // Only the button slots that show an available upgrade; the others are hidden.
+        for (int i = 0; i <= buildButtons.Length - 1 && i < avalibleUpgrades.Count; i++)
         {
             if (GlobalGameController.instance.GetMoney() >=
                 upgradeCost[avalibleUpgrades[i]])

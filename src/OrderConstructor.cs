@@ -84,16 +84,18 @@ public class OrderConstructor : MonoBehaviour
 		return foodPrice;
 	}
 	/// <summary>
-	/// Rerolls until the Customer accepts the cake. Each rejected attempt leaves its instantiated
-	/// cake under the cloud, and if no combination is accepted the recursion never ends.
+	/// Rerolls until the Customer accepts the cake. Each rejected attempt's cake is destroyed, and
+	/// if no combination is accepted the recursion never ends.
 	/// </summary>
 	private FoodItem TryBuildCake(bool isCreamed,CreamLayer creamPrefab) {
 		var cake = Instantiate(resourceConfig.prefabs[FoodType.Cake], cloud.transform);
 		cake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)] as CakeLayer
 			, resourceConfig.jellyPrefabs[GetItem<JellyType, JellyPreference>(jellyPreferences)] as CakeLayer
 			, resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)] as CakeLayer), isCreamed, creamPrefab);
-		if (!GetComponent<Customer>().CanAddCake(cake.GetComponent<Cake>()))
+		if (!GetComponent<Customer>().CanAddCake(cake.GetComponent<Cake>())) {
+			Destroy(cake.gameObject);
 			return TryBuildCake(isCreamed, creamPrefab);
+		}
 		return cake;
 	}
 
@@ -125,9 +127,12 @@ public class OrderConstructor : MonoBehaviour
 					if (hasCream == true) {
 						var creamType = GetItem<CreamType, CreamPreference>(creamPreferences);
 						cream = resourceConfig.iceCreamLayersPrefabs.Find(x => x.Type == creamType);
-						resultIceCream.GetComponent<IceCream>().CreamItem(cream);
-						// Cream adds its own price on top of the ice cream base price.
-						foodPrice += prices.creamPrices[CreamLayerType.IceCream];
+						// A rolled None has no layer, so the ice cream stays plain and costs no cream.
+						if (creamType != CreamType.None) {
+							resultIceCream.GetComponent<IceCream>().CreamItem(cream);
+							// Cream adds its own price on top of the ice cream base price.
+							foodPrice += prices.creamPrices[CreamLayerType.IceCream];
+						}
 					}
 
 				}
@@ -206,8 +211,11 @@ public class OrderConstructor : MonoBehaviour
 					if (hasCream == true) {
 						var creamType = GetItem<CreamType, CreamPreference>(creamPreferences);
 						creamPrefab = resourceConfig.iceCreamLayersPrefabs.Find(x => x.Type == creamType);
-						resultIceCream.GetComponent<IceCream>().CreamItem(creamPrefab);
-						foodPrice += prices.creamPrices[CreamLayerType.IceCream];
+						// A rolled None has no layer, so the ice cream stays plain and costs no cream.
+						if (creamType != CreamType.None) {
+							resultIceCream.GetComponent<IceCream>().CreamItem(creamPrefab);
+							foodPrice += prices.creamPrices[CreamLayerType.IceCream];
+						}
 					}
 
 				}

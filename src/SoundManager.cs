@@ -198,10 +198,12 @@ public class SoundManager : MonoBehaviour
         volume = Mathf.Clamp(volume, 0, 1);
         soundVolume = volume;
         // Stopping the fade keeps it from overwriting the new volume. StopAllCoroutines ends every
-        // coroutine on this component.
+        // coroutine on this component, so a fade on the other source is finished at once.
         if (CRrun)
         {
             StopAllCoroutines();
+            CRrun = false;
+            musicSource.volume = musicVolume;
         }
         soundSource.volume = volume;
     }
@@ -214,6 +216,8 @@ public class SoundManager : MonoBehaviour
         if (CRrun)
         {
             StopAllCoroutines();
+            CRrun = false;
+            soundSource.volume = soundVolume;
         }
         musicSource.volume = volume;
     }

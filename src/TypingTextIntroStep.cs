@@ -83,11 +83,11 @@ public class TypingTextIntroStep : MonoBehaviour, IntroController.IIntroStep
                 _textsEnumenator = null;
             }
 
+            // The sound stops before the next step starts, whether or not anyone subscribes.
+            SoundManager.instance.StopSound(SOUND, 0.0f);
             if (StepCompleted != null)
             {
-                // The sound is only stopped when someone subscribes to completion.
                 StepCompleted();
-                SoundManager.instance.StopSound(SOUND, 0.0f);
             }
         }
     }
@@ -120,8 +120,8 @@ public class TypingTextIntroStep : MonoBehaviour, IntroController.IIntroStep
                 float cashedFontSize = tmProText.fontSize;
                 tmProText.enableAutoSizing = false;
                 tmProText.fontSize = cashedFontSize;
-                tmProText.color = cashedColor;
             }
+            tmProText.color = cashedColor;
             
             tmProText.text = string.Empty;
 

@@ -110,13 +110,14 @@ public static class XmlManager
     }
 
     /// <summary>
-    /// Loads synchronously only when no document exists and no async load is running.
+    /// Loads synchronously when no document exists. A running async load completes on a later
+    /// frame of this same thread, so it is not waited for.
     /// </summary>
     public static void ForceLoad()
     {
         if (_asyncLoadStarted)
         {
-            while (!_asyncLoadStarted);
+            if (textsXlm == null) Load();
         }
         else if (textsXlm == null)
         {

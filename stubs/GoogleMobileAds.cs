@@ -34,6 +34,9 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
+        // Releases the ad; a destroyed ad is no longer loaded.
+        public void Destroy() { loaded = false; }
+
         public void Show()
         {
             if (!loaded) return;

@@ -50,6 +50,12 @@ public class CafeTests
         var profile = Profile(run);
         Assert.Equal(3, (int)profile["days"]);
         Assert.Equal(pay, (int)profile["money"]);
+
+        // This seed's third customer first draws the mirror of the first one's cake; that cake is drawn again and the
+        // refused one does not stay in the cloud.
+        var mirrored = LastShow(Prepared(p => { p["dayTime"] = 400; p["mainMood"] = 0.1; }).Play(Cmds(ToCafe, "wait 140", "show")));
+        Assert.Equal(3, Clouds(mirrored));
+        Assert.Equal(3, Regex.Matches(mirrored, @"(?m)^  Cake\(Clone\)").Count);
     }
 
     [Fact]

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -43,6 +45,18 @@ public class HouseTests
         Assert.Equal(2400, (int)profile["money"]);
         Assert.Equal(new[] { false, false, true, false, false, false }, profile["upgrades"].ToObject<bool[]>());
         Assert.Equal(1f, (float)profile["mainMood"]);
+
+        // A copy of the program whose walls need the garden: the first pass offers two upgrades on three buttons.
+        var two = Prepared(3000, 0.3f, "000000", 1, Enumerable.Range(0, 8));
+        two.ProgramFolder = Path.Combine(Path.GetTempPath(), "cafe-upgrades-" + Guid.NewGuid().ToString("N"));
+        CopyTree(AppContext.BaseDirectory, two.ProgramFolder);
+        var upgrades = Path.Combine(two.ProgramFolder, "Resources/upgrades.xml");
+        File.WriteAllText(upgrades, File.ReadAllText(upgrades).Replace("<Walls cost=\"600\"/>", "<Walls cost=\"600\"><Garden/></Walls>"));
+        shows = Shows(two.Play(Cmds(ToHouse, "tap", "wait 0.6", "show", "tap BuildButton1", "wait 1.1", "show")));
+        Assert.Equal(new[] { "Put up a fence $250", "Plant a garden $400" }, Offers(shows[0]));
+        Assert.Contains("BuildButton1 [button_build] (button)", shows[0]);
+        Assert.Equal("$2750", Text(shows[1], "MoneyText"));
+        Assert.Equal(2750, (int)Profile(two)["money"]);
     }
 
     [Fact]
@@ -70,7 +84,7 @@ public class HouseTests
         Assert.DoesNotContain("Balloon", shows[0]);
         Assert.Contains("BalloonRed(Clone) [balloon_red]", shows[1]);
         Assert.Contains("BalloonYellow(Clone) [balloon_yellow]", shows[1]); // the last prefab can be chosen
-        Assert.Equal(5, Regex.Matches(shows[1], @"Balloon\w+\(Clone\)").Count);
+        Assert.Equal(4, Regex.Matches(shows[1], @"Balloon\w+\(Clone\)").Count); // ballonsAmount 4
         Assert.Equal("The house is finished! It looks wonderful.", Text(shows[1], "WorkerPhrase"));
         Assert.DoesNotContain("BuildButton1", shows[2]);
         Assert.Contains("ExitButton [button_back] (button)", shows[2]);
@@ -120,7 +134,8 @@ public class HouseTests
     [Fact]
     public void ShortOfTheMoneyTargetTheGameGoesOn()
     {
-        var run = Prepared(4000, 1f, "111111", 15, Enumerable.Range(0, 29).Where(i => i != 25));
+        // Of 15/26 and 16/27 only one of each pair is ever done; here 15 and 16.
+        var run = Prepared(4000, 1f, "111111", 15, Enumerable.Range(0, 29).Where(i => i != 25 && i != 26 && i != 27));
         var output = run.Play("wait 1.2", "tap StartButton", "wait 0.1", "tap", "tap", "wait 1.5", "show");
 
         var show = GameRun.LastShow(output);

@@ -134,6 +134,15 @@ public class MainMenuTests
         Assert.Equal("We've earned enough for a new machine!", Text(shows[0], "GirlPhrase"));
         Assert.Equal("Hi, I'm the mechanic. Pick a machine and I'll install it.", Text(shows[1], "MechanicPhrase"));
         Assert.True((bool)Profile(run)["dialogueComplete"][3]);
+
+        // Dialogues 2 and 3 come true in the same frame: 3, shown last, is not static, so taps advance and end it.
+        var both = WithProfile(p => { Done(p, 1); p["money"] = 150; });
+        shows = Shows(both.Play(Cmds(Restart, "tap StartButton", "wait 0.1", "show", "tap", "show", "tap", "wait 0.1", "show")));
+        Assert.Equal("We've earned enough for a new machine!", Text(shows[0], "GirlPhrase"));
+        Assert.Contains("ShopButton [button] (button, locked)", shows[0]);
+        Assert.Equal("Let's visit the shop.", Text(shows[1], "GirlPhrase"));
+        Assert.Contains("ShopButton [button] (button)", shows[2]);
+        Assert.True((bool)Profile(both)["dialogueComplete"][3]);
     }
 
     [Fact]
