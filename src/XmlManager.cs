@@ -115,11 +115,7 @@ public static class XmlManager
     /// </summary>
     public static void ForceLoad()
     {
-        if (_asyncLoadStarted)
-        {
-            if (textsXlm == null) Load();
-        }
-        else if (textsXlm == null)
+        if (textsXlm == null)
         {
             Load();
         }

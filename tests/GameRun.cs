@@ -16,8 +16,8 @@ public sealed class GameRun
 
     public string Culture { get; set; } = "en_US.UTF-8";
 
-    /// <summary>The folder of the program to start; a test may point it at a changed copy.</summary>
-    public string ProgramFolder { get; set; } = AppContext.BaseDirectory;
+    /// <summary>The folder of the program to start; ChangeProgramFile points it at a changed copy.</summary>
+    public string ProgramFolder { get; private set; } = AppContext.BaseDirectory;
 
     public string Play(params string[] commands)
     {
@@ -86,6 +86,15 @@ public sealed class GameRun
         var profile = Profile(run);
         change(profile);
         File.WriteAllText(ProfileFile(run), profile.ToString());
+    }
+
+    /// <summary>Points the run at a copy of the program in which `file` has `from` replaced with `to`.</summary>
+    public void ChangeProgramFile(string file, string from, string to)
+    {
+        ProgramFolder = Path.Combine(Path.GetTempPath(), "cafe-program-" + Guid.NewGuid().ToString("N"));
+        CopyTree(AppContext.BaseDirectory, ProgramFolder);
+        var path = Path.Combine(ProgramFolder, file);
+        File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
     }
 
     public static void CopyTree(string from, string to)

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -48,10 +46,7 @@ public class HouseTests
 
         // A copy of the program whose walls need the garden: the first pass offers two upgrades on three buttons.
         var two = Prepared(3000, 0.3f, "000000", 1, Enumerable.Range(0, 8));
-        two.ProgramFolder = Path.Combine(Path.GetTempPath(), "cafe-upgrades-" + Guid.NewGuid().ToString("N"));
-        CopyTree(AppContext.BaseDirectory, two.ProgramFolder);
-        var upgrades = Path.Combine(two.ProgramFolder, "Resources/upgrades.xml");
-        File.WriteAllText(upgrades, File.ReadAllText(upgrades).Replace("<Walls cost=\"600\"/>", "<Walls cost=\"600\"><Garden/></Walls>"));
+        two.ChangeProgramFile("Resources/upgrades.xml", "<Walls cost=\"600\"/>", "<Walls cost=\"600\"><Garden/></Walls>");
         shows = Shows(two.Play(Cmds(ToHouse, "tap", "wait 0.6", "show", "tap BuildButton1", "wait 1.1", "show")));
         Assert.Equal(new[] { "Put up a fence $250", "Plant a garden $400" }, Offers(shows[0]));
         Assert.Contains("BuildButton1 [button_build] (button)", shows[0]);

@@ -271,10 +271,8 @@ public class MainMenuTests
     public void AMissingTextNodeShowsItsNotFoundLine()
     {
         // A copy of the program whose English texts lack the start button's node.
-        var run = new GameRun { ProgramFolder = Path.Combine(Path.GetTempPath(), "cafe-texts-" + Guid.NewGuid().ToString("N")) };
-        CopyTree(AppContext.BaseDirectory, run.ProgramFolder);
-        var texts = Path.Combine(run.ProgramFolder, "Resources/Texts/English.xml");
-        File.WriteAllText(texts, File.ReadAllText(texts).Replace("<start text=\"Start\"/>", ""));
+        var run = new GameRun();
+        run.ChangeProgramFile("Resources/Texts/English.xml", "<start text=\"Start\"/>", "");
         var output = run.Play(Cmds(ToMenu, "show"));
 
         Assert.Contains("StartButtonText \"Node: 'texts/main_menu/start' not found!\"", output);
