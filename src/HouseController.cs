@@ -14,7 +14,7 @@ public class HouseController : MonoBehaviour
     public DialogueDisplay dialog;
     private bool isDialogue;
 
-    private System.Xml.XmlDocument upgradeXlm;
+    private System.Xml.XmlDocument upgradeXml;
     private System.Xml.XmlNode curNode;
     private int curCost;
     public List<string> buildReqCur;
@@ -38,7 +38,7 @@ public class HouseController : MonoBehaviour
     private bool needCheck;
     private bool firstPass;
 
-    private const string nodeFisrt = "build/worker_upgrade_list";
+    private const string nodeFirst = "build/worker_upgrade_list";
     private const string nodeSecond = "build/worker_something_else";
     private const string nodeMood = "start_game/mood_{0}";
 
@@ -73,9 +73,9 @@ public class HouseController : MonoBehaviour
     {
         TextAsset txt = Resources.Load<TextAsset>("upgrades");
 
-        upgradeXlm = new System.Xml.XmlDocument();
-        upgradeXlm.LoadXml(txt.text);
-        System.Xml.XmlNode root = upgradeXlm.SelectSingleNode("upgrades");
+        upgradeXml = new System.Xml.XmlDocument();
+        upgradeXml.LoadXml(txt.text);
+        System.Xml.XmlNode root = upgradeXml.SelectSingleNode("upgrades");
         bool houseUpsLoaded;
         try
         {
@@ -209,7 +209,7 @@ public class HouseController : MonoBehaviour
             // callers has no effect here.
             if (firstPass)
             {
-                dialog.stateLeftCharacter.phrase = nodeFisrt;
+                dialog.stateLeftCharacter.phrase = nodeFirst;
                 BuildButtonTutorFx(false);
             }
             else

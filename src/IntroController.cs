@@ -48,7 +48,7 @@ public class IntroController : MonoBehaviour
 
     #endregion
 
-    #region meyhods
+    #region methods
 
     void Start()
     {

@@ -63,9 +63,9 @@ public class OrderConstructor : MonoBehaviour
 				cloud.AddOrder(cake.transform);
 				break;
 			case 10:
-				var GotСoffee = Instantiate(resourceConfig.prefabs[FoodType.Coffee], cloud.transform);
-				GotСoffee.GetComponent<Coffee>().Prepare(type:CoffeeType.BlackCofee, newTexture: resourceConfig.coffeResources[CoffeeType.BlackCofee]);
-				cloud.AddOrder(GotСoffee.transform);
+				var coffee = Instantiate(resourceConfig.prefabs[FoodType.Coffee], cloud.transform);
+				coffee.GetComponent<Coffee>().Prepare(type:CoffeeType.BlackCofee, newTexture: resourceConfig.coffeResources[CoffeeType.BlackCofee]);
+				cloud.AddOrder(coffee.transform);
 				foodPrice = prices.foodPrices[FoodType.Coffee];
 				break;
 			case 16:

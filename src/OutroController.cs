@@ -12,7 +12,7 @@ using Spine;
 /// </summary>
 public class OutroController : MonoBehaviour
 {
-    #region serzializable fields
+    #region serializable fields
 
     private const float DEFAULT_TIME_SCALE = 1f;
 
@@ -85,7 +85,7 @@ public class OutroController : MonoBehaviour
         }
 
         // Blackout and credits run in parallel; the tap prompt only appears after the scroll ends.
-        StartCoroutine(Backout(_blackoutTrarget, _blackoutDelay, _blackoutDuration));
+        StartCoroutine(Blackout(_blackoutTrarget, _blackoutDelay, _blackoutDuration));
         StartCoroutine(CreditsScroller(_credits, _scrollSpeed));
     }
 
@@ -94,7 +94,7 @@ public class OutroController : MonoBehaviour
         Debug.Log("OnSpineAnimationComplete");
     }
 
-    private IEnumerator Backout(Graphic target, float delay, float duration)
+    private IEnumerator Blackout(Graphic target, float delay, float duration)
     {
         if (!target)
         {

@@ -26,7 +26,7 @@ public class TypingTextIntroStep : MonoBehaviour, IntroController.IIntroStep
     private float _delayAfterTyping = 0.5f;
 
 
-    private IEnumerator<TMP_Text> _textsEnumenator;
+    private IEnumerator<TMP_Text> _textsEnumerator;
     private bool _tapped = false;
 
 
@@ -61,26 +61,26 @@ public class TypingTextIntroStep : MonoBehaviour, IntroController.IIntroStep
     {
         StopAllCoroutines();
         // Restarting resets the enumerator, so the texts type again from the first.
-        _textsEnumenator = Texts.GetEnumerator();
+        _textsEnumerator = Texts.GetEnumerator();
         NextTextTyping();
     }
 
     private void NextTextTyping()
     {
-        if (_textsEnumenator.MoveNext())
+        if (_textsEnumerator.MoveNext())
         {
 
-            StartCoroutine(WordsTyper(_textsEnumenator.Current));
+            StartCoroutine(WordsTyper(_textsEnumerator.Current));
             
             // Sound loops until all texts are done or the object is disabled.
             SoundManager.instance.PlaySound(SOUND, true, 0.5f);
         }
         else
         {
-            if (_textsEnumenator != null)
+            if (_textsEnumerator != null)
             {
-                _textsEnumenator.Dispose();
-                _textsEnumenator = null;
+                _textsEnumerator.Dispose();
+                _textsEnumerator = null;
             }
 
             // The sound stops before the next step starts, whether or not anyone subscribes.

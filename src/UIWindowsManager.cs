@@ -28,7 +28,7 @@ public sealed class UIWindowsManager : MonoBehaviour
     Dictionary<Type, IWindowUI> _registred = new Dictionary<Type, IWindowUI>();
     Stack<IWindowUI> _history = new Stack<IWindowUI>();
 
-    public bool IsAnyWnidowOpened => _current != null;
+    public bool IsAnyWindowOpened => _current != null;
 
     public static void OpenWindow<T>() where T: IWindowUI
     {

@@ -149,12 +149,12 @@ public static class UserProfileManager {
     /// Deletes every profile whose gameVersion is below the given value; any IO error becomes a
     /// single UnityException.
     /// </summary>
-    public static void SetActualVersionProfiles(float lastСompatibleGameVersion) {
+    public static void SetActualVersionProfiles(float lastCompatibleGameVersion) {
 		try {
 			List<GameDataFile> incompatibleProfiles = GetAllProfiles();
 			foreach (var profile in incompatibleProfiles)
 			{
-				if (profile.gameVersion < lastСompatibleGameVersion)
+				if (profile.gameVersion < lastCompatibleGameVersion)
 				{
 					RemoveProfile(profile.id);
 				}

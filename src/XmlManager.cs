@@ -19,7 +19,7 @@ public static class XmlManager
     };
 
     // Compatibility with deprecated languages
-    private static readonly Dictionary<SystemLanguage, SystemLanguage> languageСompatibility = new Dictionary<SystemLanguage, SystemLanguage>()
+    private static readonly Dictionary<SystemLanguage, SystemLanguage> languageCompatibility = new Dictionary<SystemLanguage, SystemLanguage>()
     {
         { SystemLanguage.English, SystemLanguage.English },
         { SystemLanguage.Russian, SystemLanguage.Russian },
@@ -32,10 +32,10 @@ public static class XmlManager
         SystemLanguage lang = Application.systemLanguage;
         // Ukrainian and Belarusian fall back to the Russian text file. Unsupported languages use
         // English.
-        currentLanguage = IsSupportedLanguage(lang) ? languageСompatibility[lang] : DEFAULT_LANGUAGE;
+        currentLanguage = IsSupportedLanguage(lang) ? languageCompatibility[lang] : DEFAULT_LANGUAGE;
     }
 
-    private static XmlLib.XmlDocument textsXlm;
+    private static XmlLib.XmlDocument textsXml;
     public static SystemLanguage currentLanguage { get; private set; }
 
     public static string GetResourcePath(SystemLanguage lang)
@@ -45,9 +45,9 @@ public static class XmlManager
 
     public static void Load()
     {
-        textsXlm = new XmlLib.XmlDocument();
+        textsXml = new XmlLib.XmlDocument();
         // A null resolver stops the XML parser from fetching external entities or DTDs.
-        textsXlm.XmlResolver = null;
+        textsXml.XmlResolver = null;
         string resourcePath = GetResourcePath(currentLanguage);
         TextAsset textAsset = Resources.Load<TextAsset>(resourcePath);
 
@@ -60,7 +60,7 @@ public static class XmlManager
 
         try
         {
-            textsXlm.LoadXml(textAsset.text);
+            textsXml.LoadXml(textAsset.text);
         }
         catch (Exception e)
         {
@@ -103,7 +103,7 @@ public static class XmlManager
 
                 // Set even when parsing failed, so the document may be empty and lookups then
                 // report nodes as not found.
-                textsXlm = resultDoc;
+                textsXml = resultDoc;
                 _asyncLoadStarted = false;
             };
         }
@@ -115,7 +115,7 @@ public static class XmlManager
     /// </summary>
     public static void ForceLoad()
     {
-        if (textsXlm == null)
+        if (textsXml == null)
         {
             Load();
         }
@@ -123,7 +123,7 @@ public static class XmlManager
 
     public static string GetText(string node)
     {
-        if (textsXlm == null)
+        if (textsXml == null)
         {
             ForceLoad();
         }
@@ -142,7 +142,7 @@ public static class XmlManager
             node = "texts/" + node;
         }
 
-        XmlLib.XmlNode xNode = textsXlm.SelectSingleNode(node);
+        XmlLib.XmlNode xNode = textsXml.SelectSingleNode(node);
 
         if (xNode == null)
         {
