@@ -49,18 +49,18 @@ public class CafeStatsWindowUI : WindowUI
     {
         base.OpenWindow();
         _dialogue.Init();
-        var rmc = GlobalGameController.instance;
+        var ggc = GlobalGameController.instance;
 
-        rmc.UpdateQualification();
+        ggc.UpdateQualification();
 
-        var stats = rmc.GetCafeStats();
-        var prev = rmc.lastShowedStats;
+        var stats = ggc.GetCafeStats();
+        var prev = ggc.lastShowedStats;
         // On first open there are no earlier stats, so the current ones stand in and every value
         // below is set without animation.
         prev = prev != null ? prev : stats;
 
         // Stored before any tween runs, so the next open animates from what this open showed.
-        rmc.lastShowedStats = stats;
+        ggc.lastShowedStats = stats;
 
         _dayValue.text = stats.Day.ToString();
 

@@ -35,9 +35,9 @@ public class Candyfloss : FoodItem, ICookable<CandyflossType>
 	/// Any complete candyfloss matches.
 	/// </summary>
 	public override bool CompareTo(FoodItem item) {
-		var coffee = (item).GetComponent<Candyfloss>();
-		if (coffee) {
-			return coffee.IsComplete;
+		var candyfloss = (item).GetComponent<Candyfloss>();
+		if (candyfloss) {
+			return candyfloss.IsComplete;
 		}
 		return false;
 	}

@@ -175,9 +175,9 @@ public class Cloud : MonoBehaviour, IDropHandler, IPointerClickHandler
         // to the new cake's cell. Cakes therefore always sit in the first cell.
         if (obj.GetComponent<Cake>() && count - 1 > 0)
         {
-            Transform cloud = cells[0].GetChild(0);
-            cloud.transform.parent = cells[count - 1];
-            cloud.transform.localPosition = Vector3.zero;
+            Transform firstItem = cells[0].GetChild(0);
+            firstItem.transform.parent = cells[count - 1];
+            firstItem.transform.localPosition = Vector3.zero;
             obj.transform.parent = cells[0];
             obj.transform.localPosition = Vector3.zero;
         }

@@ -136,19 +136,19 @@ public class Customer : MonoBehaviour
         // Selection sort in descending order. The sum computed above is not used in the result.
         for (int i = 0; i < currentList.Count - 1; i++)
         {
-            int minIndex = i;
+            int maxIndex = i;
 
             for (int j = i + 1; j < currentList.Count; j++)
             {
 
-                if (currentList[j].probability > currentList[minIndex].probability)
-                    minIndex = j;
+                if (currentList[j].probability > currentList[maxIndex].probability)
+                    maxIndex = j;
 
             }
 
             Preference tmp = currentList[i];
-            currentList[i] = currentList[minIndex];
-            currentList[minIndex] = tmp;
+            currentList[i] = currentList[maxIndex];
+            currentList[maxIndex] = tmp;
         }
 
         return currentList;

@@ -34,15 +34,15 @@ public abstract class FoodItem : MonoBehaviour
 
 	public virtual void Select(bool mode) {
 		// The Animator takes priority; ScaleAnimation is the fallback pulse.
-		var avtomat = GetComponent<Animator>();
-		if (avtomat) {
+		var animator = GetComponent<Animator>();
+		if (animator) {
 			string command;
 			if (mode) {
 				command = "Select";
 			} else {
 				command = "Normal";
 			}
-			avtomat.Play(command);
+			animator.Play(command);
 		} else {
 			var scaler = GetComponent<ScaleAnimation>();
 			if (scaler) {

@@ -86,7 +86,7 @@ public class GameController : MonoBehaviour
     private void PushCustomer()
     {
         var customer = Instantiate(customerPrefab);
-        var objif = TakeCustomer();
+        var info = TakeCustomer();
         try
         {
             // On the first day, customers come with mood turned off and never carry a boosted
@@ -95,7 +95,7 @@ public class GameController : MonoBehaviour
             {
                 customerZone.AddCustomer(customer, new CustomerInitParams
                 {
-                    customerInfo = objif,
+                    customerInfo = info,
                     items = availbleItems,
                     boosterFood = null,
                     mood = globalGameController.GetMood(),
@@ -110,7 +110,7 @@ public class GameController : MonoBehaviour
             {
                 customerZone.AddCustomer(customer, new CustomerInitParams
                 {
-                    customerInfo = objif,
+                    customerInfo = info,
                     items = availbleItems,
                     boosterFood = foodToBoostList.Pop(),
                     mood = globalGameController.GetMood(),
@@ -122,7 +122,7 @@ public class GameController : MonoBehaviour
             }
             customerZone.AddCustomer(customer, new CustomerInitParams
             {
-                customerInfo = objif,
+                customerInfo = info,
                 items = availbleItems,
                 boosterFood = null,
                 mood = globalGameController.GetMood(),
@@ -136,7 +136,7 @@ public class GameController : MonoBehaviour
         {
             customerZone.AddCustomer(customer, new CustomerInitParams
             {
-                customerInfo = objif,
+                customerInfo = info,
                 items = availbleItems,
                 boosterFood = null,
                 mood = 1f,

@@ -44,11 +44,11 @@ public class HighScoresWindowUI : WindowUI
 
         // The content height is sized by hand: with a cell of 40 and spacing of 10, three lines
         // give 150.
-        var sizeDelta = _linesParent.transform as RectTransform;
-        var size = sizeDelta.sizeDelta;
+        var linesRect = _linesParent.transform as RectTransform;
+        var size = linesRect.sizeDelta;
         var height = _linesParent.cellSize.y + _linesParent.spacing.y;
         size.y = height * _lines.Count;
-        sizeDelta.sizeDelta = size;
+        linesRect.sizeDelta = size;
 
         // A value of 1 scrolls the list back to the top on every open.
         _scrollRect.verticalNormalizedPosition = 1.0f;

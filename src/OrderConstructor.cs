@@ -69,15 +69,15 @@ public class OrderConstructor : MonoBehaviour
 				foodPrice = prices.foodPrices[FoodType.Coffee];
 				break;
 			case 16:
-				var cakeCreatedCake = Instantiate(resourceConfig.prefabs[FoodType.Cake], cloud.transform);
+				var creamedCake = Instantiate(resourceConfig.prefabs[FoodType.Cake], cloud.transform);
 				// The cream must match the machine the tutorial currently points at, so FoodSpec
 				// is compared to the cream type as an int.
 				var tutorialCream = resourceConfig.cakeCreamLayersPrefabs.Find(x => (int)x.Type == TutorialManager.TutorialTarget.GetComponent<Machine>().FoodSpec);
-				cakeCreatedCake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer
+				creamedCake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer
 					, resourceConfig.jellyPrefabs[JellyType.Green] as CakeLayer
 					, resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer), true, tutorialCream);
 				foodPrice = prices.foodPrices[FoodType.Cake];
-				cloud.AddOrder(cakeCreatedCake.transform);
+				cloud.AddOrder(creamedCake.transform);
 				break;
 		}
 

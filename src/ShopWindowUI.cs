@@ -166,7 +166,7 @@ public class ShopWindowUI : WindowUI
 
         bool isPurchased = ggc.CheckIfAvailible(item.machineType);
         bool isEnoughMoney = item.price <= ggc.GetMoney();
-        bool isEnoughMajesty = item.masteryLevel <= ggc.GetQualification();
+        bool isEnoughMastery = item.masteryLevel <= ggc.GetQualification();
 
         _proview.sprite = item.sprite;
 
@@ -189,7 +189,7 @@ public class ShopWindowUI : WindowUI
         string qual = ggc.GetQualification().ToString();
         string cash = ggc.GetMoney().ToString();
         // Once an item is owned, its level and cash are shown without the red or green colouring.
-        string colored_qual = isPurchased ? qual : GetColoredString(qual, isEnoughMajesty ? _avaliableColor : _unavaliableColor);
+        string colored_qual = isPurchased ? qual : GetColoredString(qual, isEnoughMastery ? _avaliableColor : _unavaliableColor);
         string colored_cash = isPurchased ? GetMoneyString(cash) : GetMoneyString(cash, isEnoughMoney ? _avaliableColor : _unavaliableColor);
 
         string your_level_text = XmlManager.GetText(NODE_YOUR_LEVEL);
@@ -201,7 +201,7 @@ public class ShopWindowUI : WindowUI
         _yourLevelText.text = string.Format("{0}\t{1}", level_info, money_info); // Level: x   Cash: y
 
         // Buying needs all three: the item not owned, enough money and enough qualification.
-        _buyButton.interactable = !isPurchased && isEnoughMoney && isEnoughMajesty;
+        _buyButton.interactable = !isPurchased && isEnoughMoney && isEnoughMastery;
     }
 
     private bool HasEnoughMoney()
@@ -210,7 +210,7 @@ public class ShopWindowUI : WindowUI
         return shopItems[i].price <= ggc.GetMoney();
     }
 
-    private bool HasEnoughMajesty()
+    private bool HasEnoughMastery()
     {
         int i = Mathf.Clamp(_currentPage, 0, shopItems.Count - 1);
         return shopItems[i].masteryLevel <= ggc.GetQualification();
@@ -229,7 +229,7 @@ public class ShopWindowUI : WindowUI
         // an empty dialogue.
         if (ggc.CheckIfAvailible(shopItems[i].machineType))
             _dialogue.ShowDefaultDialogue(String.Empty);
-        else if (!HasEnoughMajesty())
+        else if (!HasEnoughMastery())
             _dialogue.ShowDefaultDialogue(dialogueNoQualification);
         else if (!HasEnoughMoney())
             _dialogue.ShowDefaultDialogue(dialogueNoMoney);
@@ -254,10 +254,10 @@ public class ShopWindowUI : WindowUI
     private void CheckButtonsAccessibility()
     {
         // Paging and the back button unlock only once CoffeeMachineBlack is owned.
-        bool level_2 = GlobalGameController.instance.GetAvailbleMachines().Contains(MachineType.CoffeeMachineBlack);
+        bool blackCoffeeOwned = GlobalGameController.instance.GetAvailbleMachines().Contains(MachineType.CoffeeMachineBlack);
 
-        _backButton.interactable = level_2;
-        _incButton.gameObject.SetActive(level_2);
-        _decButton.gameObject.SetActive(level_2);
+        _backButton.interactable = blackCoffeeOwned;
+        _incButton.gameObject.SetActive(blackCoffeeOwned);
+        _decButton.gameObject.SetActive(blackCoffeeOwned);
     }
 }

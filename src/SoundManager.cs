@@ -90,7 +90,7 @@ public class SoundManager : MonoBehaviour
                 source.Play();
                 // Only one fade runs at a time; while one is running, the new clip just gets the
                 // group volume.
-                if (fadeTime != 0 && CRrun == false)
+                if (fadeTime != 0 && isFading == false)
                 {
                     StartCoroutine(fadeSound(source, 0, GetGroupVolume(path), fadeTime));
                 }
@@ -108,10 +108,10 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// One flag is shared by all fades on both sources.
     /// </summary>
-    private bool CRrun = false;
+    private bool isFading = false;
     IEnumerator fadeSound(AudioSource source, float startVolume, float endVolume, float fadeTime)
     {
-        CRrun = true;
+        isFading = true;
         float startTime = Time.time;
         source.volume = startVolume;
         while (true)
@@ -131,7 +131,7 @@ public class SoundManager : MonoBehaviour
             }
             yield return null;
         }
-        CRrun = false;
+        isFading = false;
     }
     public bool SoundIsPlaying(string path)
     {
@@ -199,10 +199,10 @@ public class SoundManager : MonoBehaviour
         soundVolume = volume;
         // Stopping the fade keeps it from overwriting the new volume. StopAllCoroutines ends every
         // coroutine on this component, so a fade on the other source is finished at once.
-        if (CRrun)
+        if (isFading)
         {
             StopAllCoroutines();
-            CRrun = false;
+            isFading = false;
             musicSource.volume = musicVolume;
         }
         soundSource.volume = volume;
@@ -213,10 +213,10 @@ public class SoundManager : MonoBehaviour
         // Music is capped at MAX_MUSIC_VOLUME (0.7), while sound is capped at 1.
         volume = Mathf.Clamp(volume, 0, VolumeOptionsData.MAX_MUSIC_VOLUME);
         musicVolume = volume;
-        if (CRrun)
+        if (isFading)
         {
             StopAllCoroutines();
-            CRrun = false;
+            isFading = false;
             soundSource.volume = soundVolume;
         }
         musicSource.volume = volume;

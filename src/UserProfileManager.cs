@@ -171,11 +171,11 @@ public static class UserProfileManager {
     /// fresh profile under the same id.
     /// </summary>
     public static GameDataFile ResetProfile(int id) {
-			GameDataFile profileDataMinus = LoadProfile(id);
+			GameDataFile oldProfile = LoadProfile(id);
 			UserProfileManager.RemoveProfile(id);
 		GameDataFile file = CreateProfile(id);
-		file.tutorialComplete = new List<bool>(profileDataMinus.tutorialComplete);
-		file.Scores = profileDataMinus.Scores; // load out scores to new profile
+		file.tutorialComplete = new List<bool>(oldProfile.tutorialComplete);
+		file.Scores = oldProfile.Scores; // load out scores to new profile
 		SaveProfile(id, file);
 		return file;
     }
