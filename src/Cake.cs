@@ -167,7 +167,7 @@ public class Cake : CreamableItem
 	/// Matches by layer names and cream type; both cakes must be complete.
 	/// </summary>
 	public override bool CompareTo(FoodItem item) {
-		var cakeItem = (item).GetComponent<Cake>();
+		var cakeItem = item.GetComponent<Cake>();
 		if (cakeItem && cakeItem.IsComplete && IsComplete
 			&& cakeLayers.bottom.layerName == cakeItem.cakeLayers.bottom.layerName
 			&& cakeLayers.filling.layerName == cakeItem.cakeLayers.filling.layerName
@@ -197,18 +197,15 @@ public class Cake : CreamableItem
 				// component.
 				if (order != null)
 					foreach (GameObject cakeItem in order) {
-						if (cakeItem.GetComponent(typeof(Cake))) {
-							var checkCake = cakeItem.GetComponent(typeof(Cake)) as Cake;
+						if (cakeItem.GetComponent<Cake>()) {
+							var checkCake = cakeItem.GetComponent<Cake>();
 							if (checkCake.cakeLayers.bottom.layerName == cakeLayers.top.layerName && checkCake.cakeLayers.top.layerName == cakeLayers.bottom.layerName) {
 								if ((cakeLayers.filling && checkCake.cakeLayers.filling.layerName != cakeLayers.filling.layerName)||cakeLayers.top.layerName == cakeLayers.bottom.layerName) {
 									// Stops checking only the current cloud; other clouds are
 									// still scanned.
 									break;
 								}
-									var tempLayer = cakeLayers.top;
-								var tempLayer2 = cakeLayers.bottom;
-								cakeLayers.bottom = tempLayer;
-								cakeLayers.top = tempLayer2;
+								(cakeLayers.bottom, cakeLayers.top) = (cakeLayers.top, cakeLayers.bottom);
 								if (cakeLayers.filling == null) {
 									cakeLayers.top.GetComponent<SpriteRenderer>().sortingOrder = orderPositions[1].Key;
 									cakeLayers.top.transform.localPosition = orderPositions[1].Value;

@@ -35,7 +35,7 @@ public class Candyfloss : FoodItem, ICookable<CandyflossType>
 	/// Any complete candyfloss matches.
 	/// </summary>
 	public override bool CompareTo(FoodItem item) {
-		var candyfloss = (item).GetComponent<Candyfloss>();
+		var candyfloss = item.GetComponent<Candyfloss>();
 		if (candyfloss) {
 			return candyfloss.IsComplete;
 		}

@@ -610,14 +610,12 @@ public class GlobalGameController : MonoBehaviour
 
     public bool IsReturnFromGameplay(){
         var previousScene = UnityEngine.PlayerPrefs.GetString("PreviousScene");
-        bool flag = previousScene == cafeSceneName || previousScene == houseSceneName;
-        return flag;
+        return previousScene == cafeSceneName || previousScene == houseSceneName;
     }
 
 	public bool IsReturnFromOutro() {
 		var previousScene = UnityEngine.PlayerPrefs.GetString("PreviousScene");
-		bool flag = previousScene == outroSceneName;
-		return flag;
+		return previousScene == outroSceneName;
 	}
 
     public void Quit()

@@ -38,8 +38,7 @@ public class HighScoresWindowUI : WindowUI
         }
         else
         {
-            string text = XmlManager.GetText(NO_RECORDS_NODE);
-            AddLine(text);
+            AddLine(XmlManager.GetText(NO_RECORDS_NODE));
         }
 
         // The content height is sized by hand: with a cell of 40 and spacing of 10, three lines

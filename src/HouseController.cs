@@ -580,8 +580,7 @@ public class HouseController : MonoBehaviour
         // Mood maps to five text levels: rounding mood times 5 gives 0 to 5, and 5 is folded into
         // 4. Example: 0.93 gives 4.65, rounded to 5, shown as 4.
         byte lvl = (byte)Mathf.Round(mood * 5);
-        string key = $"{nodeMood}";
-        string resKey = string.Format(key, lvl < 5 ? lvl : 4);
+        string resKey = string.Format(nodeMood, lvl < 5 ? lvl : 4);
         moodText.text = XmlManager.GetText(resKey);
     }
 

@@ -105,14 +105,13 @@ public class IntroController : MonoBehaviour
             // last one restores the time scale.
             for (int i = 0; i < stepCount; i++)
             {
-                int ii = i;
                 if(i + 1 < stepCount)
                 {
-                    steps[ii].StepCompleted += steps[ii + 1].StartStep;
+                    steps[i].StepCompleted += steps[i + 1].StartStep;
                 }
                 else
                 {
-                    steps[ii].StepCompleted += ( ) => { track.TimeScale = DEFAULT_TIME_SCALE; };
+                    steps[i].StepCompleted += ( ) => { track.TimeScale = DEFAULT_TIME_SCALE; };
                 }
             }
             steps[0].StartStep();

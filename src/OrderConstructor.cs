@@ -56,9 +56,9 @@ public class OrderConstructor : MonoBehaviour
 				var cake = Instantiate(resourceConfig.prefabs[FoodType.Cake], cloud.transform);
 				CreamLayer creamPre = null;
 				bool isCreamed = false;
-				cake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Waffle] as CakeLayer
-					, resourceConfig.jellyPrefabs[JellyType.Green] as CakeLayer
-					, resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer), isCreamed,creamPre);
+				cake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Waffle]
+					, resourceConfig.jellyPrefabs[JellyType.Green]
+					, resourceConfig.crackerPrefabs[CrackerType.Chocolate]), isCreamed,creamPre);
 				foodPrice = prices.foodPrices[FoodType.Cake];
 				cloud.AddOrder(cake.transform);
 				break;
@@ -73,9 +73,9 @@ public class OrderConstructor : MonoBehaviour
 				// The cream must match the machine the tutorial currently points at, so FoodSpec
 				// is compared to the cream type as an int.
 				var tutorialCream = resourceConfig.cakeCreamLayersPrefabs.Find(x => (int)x.Type == TutorialManager.TutorialTarget.GetComponent<Machine>().FoodSpec);
-				creamedCake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer
-					, resourceConfig.jellyPrefabs[JellyType.Green] as CakeLayer
-					, resourceConfig.crackerPrefabs[CrackerType.Chocolate] as CakeLayer), true, tutorialCream);
+				creamedCake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[CrackerType.Chocolate]
+					, resourceConfig.jellyPrefabs[JellyType.Green]
+					, resourceConfig.crackerPrefabs[CrackerType.Chocolate]), true, tutorialCream);
 				foodPrice = prices.foodPrices[FoodType.Cake];
 				cloud.AddOrder(creamedCake.transform);
 				break;
@@ -89,9 +89,9 @@ public class OrderConstructor : MonoBehaviour
 	/// </summary>
 	private FoodItem TryBuildCake(bool isCreamed,CreamLayer creamPrefab) {
 		var cake = Instantiate(resourceConfig.prefabs[FoodType.Cake], cloud.transform);
-		cake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)] as CakeLayer
-			, resourceConfig.jellyPrefabs[GetItem<JellyType, JellyPreference>(jellyPreferences)] as CakeLayer
-			, resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)] as CakeLayer), isCreamed, creamPrefab);
+		cake.GetComponent<Cake>().BuildCake(new CakeLayers(resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)]
+			, resourceConfig.jellyPrefabs[GetItem<JellyType, JellyPreference>(jellyPreferences)]
+			, resourceConfig.crackerPrefabs[GetItem<CrackerType, CrackerPreference>(crackerPreferences)]), isCreamed, creamPrefab);
 		if (!GetComponent<Customer>().CanAddCake(cake.GetComponent<Cake>())) {
 			Destroy(cake.gameObject);
 			return TryBuildCake(isCreamed, creamPrefab);
@@ -119,7 +119,7 @@ public class OrderConstructor : MonoBehaviour
 				foodPrice += prices.foodPrices[FoodType.IceCream];
 				if (creamPreferences.Count > 0) {
 					// A 50% roll, taken only while no earlier item of this customer has cream.
-					var hasCream = (!hasAlreadySomethingWithCream) ? (UnityEngine.Random.Range(0, 2) == 1) : (bool?)false;
+					var hasCream = (!hasAlreadySomethingWithCream) ? (UnityEngine.Random.Range(0, 2) == 1) : false;
 					if (hasCream == true) {
 						hasAlreadySomethingWithCream = true;
 					}
@@ -203,7 +203,7 @@ public class OrderConstructor : MonoBehaviour
 				var resultIceCream = Prepare<IceCreamType, IceCreamPreference, IceCream>(food, iceCreamPreferences, resourceConfig.iceCreamResources);
 				foodPrice += prices.foodPrices[FoodType.IceCream];
 				if (creamPreferences.Count > 0) {
-					var hasCream = (!hasAlreadySomethingWithCream)?(UnityEngine.Random.Range(0, 2) == 1):(bool?)false; 
+					var hasCream = (!hasAlreadySomethingWithCream)?(UnityEngine.Random.Range(0, 2) == 1):false; 
 					if (hasCream == true) {
 						hasAlreadySomethingWithCream = true;
 					}

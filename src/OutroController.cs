@@ -137,8 +137,7 @@ public class OutroController : MonoBehaviour
         // Assumes a parent Canvas exists; the scroll starts half a canvas below the centre.
         float canvasHeight = ((RectTransform)target.GetComponentInParent<Canvas>().transform).rect.height;
         // Height assumes one child per row; e.g. 10 children with 80 cell height stop at y 800.
-        float creditsHeight = target.transform.childCount * target.cellSize.y;
-        float yFinal = creditsHeight;
+        float yFinal = target.transform.childCount * target.cellSize.y;
         float y = -(canvasHeight / 2f);
         while (y < yFinal)
         {

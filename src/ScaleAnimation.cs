@@ -44,7 +44,7 @@ public class ScaleAnimation : MonoBehaviour
             newTime += Time.fixedDeltaTime;
             // Lerp clamps t, so newScale lands exactly on end once newTime reaches time, and the
             // equality checks below rely on that.
-            float newScale = Mathf.Lerp(start, end, (float)newTime / (float)time);
+            float newScale = Mathf.Lerp(start, end, newTime / time);
             transform.localScale = new Vector3(newScale, newScale, transform.localScale.z);
             if (newScale == start || newScale == end)
             {

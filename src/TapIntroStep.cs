@@ -43,8 +43,7 @@ public class TapIntroStep : MonoBehaviour, IntroController.IIntroStep
             StartCoroutine(Blink(Text, _blinkDuration));
         }
 
-        IEnumerator tapWaiter = TapWaiter();
-        StartCoroutine(tapWaiter);
+        StartCoroutine(TapWaiter());
     }
 
     private void OnStepComplete()

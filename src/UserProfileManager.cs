@@ -37,7 +37,7 @@ public static class UserProfileManager {
         // tutorial.
         dataFile.CreateProfile(profileDefaultName, id, configs.dialogues.Count, configs.tutorials.Count);
 		string json = JsonUtility.ToJson(dataFile);
-		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, ((int)id).ToString() + ".json"));
+		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, id.ToString() + ".json"));
 		File.WriteAllText(file, json);
         DevToDev.Analytics.Tutorial(-1);
         return dataFile;
@@ -54,8 +54,6 @@ public static class UserProfileManager {
 
 	public static GameDataFile LoadProfile()
 	{
-		var configs = Resources.Load<GameDataGeneralConfigs>(gameDataConfigPath);
-		
 		return TryLoadRandomProfile();
 	}
 
@@ -68,7 +66,6 @@ public static class UserProfileManager {
 		GameDataFile profileData = null;
 		if (list.Count > 0) {
 			profileData=LoadProfile(list[UnityEngine.Random.Range(0, list.Count)].id);
-			var configs = Resources.Load<GameDataGeneralConfigs>(gameDataConfigPath);
 		}
 		return profileData;
 	}
@@ -76,7 +73,7 @@ public static class UserProfileManager {
 	public static void SaveProfile(int id, GameDataFile dataFile)
 	{
 		string json = JsonUtility.ToJson(dataFile);
-		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, ((int)id).ToString() + ".json"));
+		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, id.ToString() + ".json"));
 		File.WriteAllText(file, json);
 	}
 
@@ -103,7 +100,7 @@ public static class UserProfileManager {
 
 	public static void RemoveProfile(int profile)
 	{
-		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, ((int)profile).ToString() + ".json"));
+		var file = Path.Combine(Application.persistentDataPath, Path.Combine(profilesPath, profile.ToString() + ".json"));
 		File.Delete(file);
 	}
 
