@@ -278,7 +278,7 @@ public class CafeStatsWindowUI : WindowUI
     /// </summary>
     private int GetCafeStarClassByMachines(int availbleMachinesCount)
     {
-        return availbleMachinesCount * 5 / GlobalGameController.instance.GetAllMachinesCount();
+        return availbleMachinesCount * GlobalGameController.instance.CafeStatusMaxCount / GlobalGameController.instance.GetAllMachinesCount();
     }
 
     /// <summary>

@@ -177,13 +177,13 @@ public static class DoTweenExtensions
 		var dist = (tr.position - dstPos).magnitude;
 		// Speed is 12 units/s unless time is given, with a 0.32s floor: 6 units gives 0.5s, 2
 		// units gives 0.32s.
-		var d = !time.HasValue ? (dist / 12f) : time.Value;
+		var d = !time.HasValue ? (dist / FoodItem.FLY_SPEED) : time.Value;
 		d = d < .32f ? 0.32f : d;
 		Sequence s = DOTween.Sequence();
-		s.Join(tr.DOMove(dstPos, d).SetEase(Ease.InOutQuart));
+		s.Join(tr.DOMove(dstPos, d).SetEase(FoodItem.FLY_EASE));
 		// The fade takes only the second half of the flight.
 		s.Join(target.DOFadeWithChildren(0f, d / 2).SetDelay(d / 2));
-		if (scale != null) s.Join(tr.DOScale((Vector3)scale, d).SetEase(Ease.InOutQuart));
+		if (scale != null) s.Join(tr.DOScale((Vector3)scale, d).SetEase(FoodItem.FLY_EASE));
 
 		return s;
 	}

@@ -230,7 +230,7 @@ public class GameController : MonoBehaviour
             availbleItems.soda = new List<SodaType>(new[] {SodaType.Coke, SodaType.Fanta, SodaType.Sprite });
             availbleItems.popcorn = new List<PopcornType>(new[] { PopcornType.Pink, PopcornType.Yellow });
             availbleItems.machines = new List<MachineType>(new[] { MachineType.CakeBar });
-            customerInfo = new List<CustomerObject>(Resources.LoadAll<CustomerObject>("Customers"));
+            customerInfo = new List<CustomerObject>(Resources.LoadAll<CustomerObject>(GlobalGameController.customersAssetsPath));
             XmlManager.ForceLoad();
             TutorialManager.tutorialMode = false;
         }

@@ -30,7 +30,7 @@ public class GlobalGameController : MonoBehaviour
 	public void Load() {
         DevToDev.Analytics.SetActiveLog(true);
 
-		if (PlayerPrefs.GetInt("IntroPlayed", 0) == 0) {
+		if (PlayerPrefs.GetInt(IntroController.INTRO_FLAG, 0) == 0) {
             try {
                 LoadingController.LoadWithProgressBarFake(introSceneName);
             }
@@ -605,7 +605,7 @@ public class GlobalGameController : MonoBehaviour
     }
 
     public void GoToMainManu(){
-        LoadScene("MainMenu");
+        LoadScene(mainMenuSceneName);
     }
 
     public bool IsReturnFromGameplay(){

@@ -27,13 +27,13 @@ public sealed class OptionsWindowUI : WindowUI
         // Music volume is stored in the range 0..0.7 and shown across the whole slider, so a
         // volume of 0.35 on a slider with max 1 reads as 0.5.
         _musicSliderMaxValue = _musicSlider.maxValue;
-        _musicSlider.value = (SoundManager.instance.musicVolume / 0.7f * _musicSliderMaxValue);
+        _musicSlider.value = (SoundManager.instance.musicVolume / VolumeOptionsData.MAX_MUSIC_VOLUME * _musicSliderMaxValue);
         // The listener is added after the value is set, so the initial value does not write the
         // volume back.
         _musicSlider.onValueChanged.AddListener(MusicVolumeChange);
 
         _soundSliderMaxValue = _soundSlider.maxValue;
-        _soundSlider.value = (SoundManager.instance.soundVolume / 1.0f * _soundSliderMaxValue);
+        _soundSlider.value = (SoundManager.instance.soundVolume / VolumeOptionsData.MAX_SOUND_VOLUME * _soundSliderMaxValue);
         _soundSlider.onValueChanged.AddListener(SoundVolumeChange);
 
         versionText.text = string.Format(XmlManager.GetText(nodeVersion), Application.version);
@@ -53,13 +53,13 @@ public sealed class OptionsWindowUI : WindowUI
 
     public void MusicVolumeChange(float value)
     {
-        var volume = value / _musicSliderMaxValue * 0.7f;
+        var volume = value / _musicSliderMaxValue * VolumeOptionsData.MAX_MUSIC_VOLUME;
         SoundManager.instance.SetMusicVolume(volume);
     }
 
     public void SoundVolumeChange(float value)
     {
-        var volume = value / _soundSliderMaxValue * 1.0f;
+        var volume = value / _soundSliderMaxValue * VolumeOptionsData.MAX_SOUND_VOLUME;
         SoundManager.instance.SetSoundVolume(volume);
         
         var ggc = GlobalGameController.instance;

@@ -195,7 +195,7 @@ public class SoundManager : MonoBehaviour
     
     public void SetSoundVolume(float volume)
     {
-        volume = Mathf.Clamp(volume, 0, 1);
+        volume = Mathf.Clamp(volume, 0, VolumeOptionsData.MAX_SOUND_VOLUME);
         soundVolume = volume;
         // Stopping the fade keeps it from overwriting the new volume. StopAllCoroutines ends every
         // coroutine on this component, so a fade on the other source is finished at once.

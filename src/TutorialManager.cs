@@ -240,7 +240,7 @@ public static class TutorialManager
             { 
                 1,
                 () =>
-                    GameController.Instance.GetMachine(FoodType.Coffee, 1)
+                    GameController.Instance.GetMachine(FoodType.Coffee, (int)CoffeeType.BlackCofee)
             },
 
             { 
