@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using static GameRun;
 
-/// <summary>The cafe day and each of its jobs, played through the player as a program from a saved profile.</summary>
+/// <summary>The cafe day and each part of it, played through the player as a program from a saved profile.</summary>
 public class CafeTests
 {
     // From a later start: the loading bar, the cafe stats window, Play, and the cafe scene's first frames.

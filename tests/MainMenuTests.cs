@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using static GameRun;
 
-/// <summary>The start, the intro and every main-menu job, each played through the player as a program.</summary>
+/// <summary>The start, the intro and everything the main menu does, each played through the player as a program.</summary>
 public class MainMenuTests
 {
     // A first start: the fake loading bar (1 s) leads to the intro, Escape skips it to the main menu.
